@@ -279,6 +279,8 @@ public class Button : MonoBehaviour
 			GameControl.money -= Shop.P_lifePay;
 			Shop.Lv_life ++;
 			Shop.P_life ++;
+			Lv_star.type = 0;
+			Instantiate (star);
 		} else {
 			if(Shop.Lv_life < 5) {
 				NS_levelup.transform.localPosition = new Vector3(0,-0.08f,-0.01f);
@@ -295,6 +297,8 @@ public class Button : MonoBehaviour
 			EffectMusicController.Instance.Play(Buy_success);
 			GameControl.money -= Shop.G_ratePay;
 			Shop.Lv_rate ++;
+			Lv_star.type = 1;
+			Instantiate (star);
 		} else {
 			if(Shop.Lv_rate < 5){
 				NS_levelup.transform.localPosition = new Vector3(0,-0.08f,-0.01f);
@@ -313,6 +317,8 @@ public class Button : MonoBehaviour
 			Shop.Lv_timestop ++;
 			// Buying a time-stop level also grants one extra charge for the current run.
 			time_num ++;
+			Lv_star.type = 2;
+			Instantiate (star);
 		} else {
 			if(Shop.Lv_timestop < 5){
 				NS_levelup.transform.localPosition = new Vector3(0,-0.08f,-0.01f);
@@ -329,6 +335,8 @@ public class Button : MonoBehaviour
 			EffectMusicController.Instance.Play(Buy_success);
 			GameControl.money -= Shop.B_powerPay;
 			Shop.Lv_power ++;
+			Lv_star.type = 3;
+			Instantiate (star);
 		} else {
 			if(Shop.Lv_power < 5){
 				NS_levelup.transform.localPosition = new Vector3(0,-0.08f,-0.01f);
@@ -345,6 +353,8 @@ public class Button : MonoBehaviour
 			EffectMusicController.Instance.Play(Buy_success);
 			GameControl.money -= Shop.P_speedPay;
 			Shop.Lv_speed ++;
+			Lv_star.type = 4;
+			Instantiate (star);
 		} else {
 			if(Shop.Lv_speed < 5){
 				NS_levelup.transform.localPosition = new Vector3(0,-0.08f,-0.01f);
@@ -361,6 +371,8 @@ public class Button : MonoBehaviour
 			EffectMusicController.Instance.Play(Buy_success);
 			GameControl.money -= Shop.P_fireCDPay;
 			Shop.LV_fireCD ++;
+			Lv_star.type = 5;
+			Instantiate (star);
 		} else {
 			if(Shop.LV_fireCD < 5){
 				NS_levelup.transform.localPosition = new Vector3(0,-0.08f,-0.01f);
@@ -377,6 +389,8 @@ public class Button : MonoBehaviour
 			EffectMusicController.Instance.Play(Buy_success);
 			GameControl.money -= Shop.G_rangePay;
 			Shop.Lv_range ++;
+			Lv_star.type = 6;
+			Instantiate (star);
 		} else {
 			if(Shop.Lv_range < 5){
 				NS_levelup.transform.localPosition = new Vector3(0,-0.08f,-0.01f);
@@ -507,10 +521,11 @@ public class Button : MonoBehaviour
 	void fuhuo_Y()
 	{
 		EffectMusicController.Instance.Play(Bt_click);
-		// Revives cost PlayerControl.needn diamonds. This equals diamondsN >= needn. Unlike the
-		// coin exchanges, the new balance is not saved here.
+		// Revives cost PlayerControl.needn diamonds. This equals diamondsN >= needn. Like the coin
+		// exchanges, the new balance is saved at once.
 		if ((GameControl.diamondsN - PlayerControl.needn) >= 0) {
 			GameControl.diamondsN -= PlayerControl.needn;
+			PlayerPrefs.SetInt ("diamonds",GameControl.diamondsN);
 			PlayerControl.fuhuoN ++;
 			GameEventManager.TriggerFuhuoY();
 		} else {

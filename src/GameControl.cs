@@ -253,15 +253,15 @@ public class GameControl : MonoBehaviour {
 		}
 	
 	/// <summary>
-	/// Stage thresholds run 60, 90 and 120 kills. The equality check means bosstime is set only if
-	/// kills is exactly at that count during a frame. num counts wave banners across stages, so
+	/// Stage thresholds run 60, 90 and 120 kills. The boss comes once kills reach that count, even
+	/// when two kills land in one frame and step past it. num counts wave banners across stages, so
 	/// each limit lets a banner show once: stage 1 uses 0 to 5, stage 2 uses 8 to 13, stage 3 uses
 	/// 16 to 21.
 	/// </summary>
 	private void Game_Stage () {
 		if (stage == 1&&bosstime ==false)
 		{
-			if (kills == 60) {
+			if (kills >= 60) {
 				if (num < 6) 
 				{
 					wave.spriteId = 34;
@@ -311,7 +311,7 @@ public class GameControl : MonoBehaviour {
 		
 		if (stage == 2&&bosstime ==false)
 		{
-		if (kills == 90) {
+		if (kills >= 90) {
 			if(num<14)
 			{
 			wave.spriteId = 34;
@@ -362,7 +362,7 @@ public class GameControl : MonoBehaviour {
 		
 		if (stage == 3&&bosstime ==false)
 		{
-		if (kills == 120) {
+		if (kills >= 120) {
 			if(num<22)
 			{
 			wave.spriteId = 34;
