@@ -229,9 +229,12 @@ public class Scene
 
 		var startboard = Button.startboard = Pic ("startboard", ui);
 		Button.But_Go = Btn ("Start_OnClick", startboard, name: "But_Go");
+		// startanimation scales the intro duck in from 0 and slides the duck in from the right (GameStart sets them back so).
 		CameraControl.yellowduck = Pic ("yellowduck", startboard);
-		CameraControl.duck = Pic ("duck", startboard);
+		CameraControl.yellowduck.transform.localScale = new Vector3 (0, 0, 1);
+		CameraControl.duck = Pic ("duck", startboard, 7, 1.5f, -0.001f);
 		var endboard = Button.endboard = Pic ("endboard", ui);
+		endboard.transform.localScale = new Vector3 (0, 0, 1);    // GameOver scales it up from nothing, as after GameRestart
 		gc.Fscore_T = Text ("Fscore_T", endboard, "0");
 		gc.FscoreM_T = Text ("FscoreM_T", endboard, "0");
 		Btn ("HomeOnClick", endboard);

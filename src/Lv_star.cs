@@ -1,13 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Upgrade level marker. The static type must be set before the object is enabled, because it picks
-/// which shop row the marker attaches to.
+/// Upgrade level marker. The static type must be set before the object is instantiated, because it
+/// picks which shop row the marker attaches to once, in Awake; GameRestart destroys it even while it
+/// is hidden with the shop.
 /// </summary>
 public class Lv_star : MonoBehaviour {
 	public static int type;
 		// Use this for initialization
-	void OnEnable(){
+	void Awake(){
 		GameEventManager.GameRestart += GameRestart;
 		switch (type) {       
 		case 0:
@@ -74,14 +75,9 @@ public class Lv_star : MonoBehaviour {
 		}
 	}
 
-	void OnDisable(){
-			GameEventManager.GameRestart -= GameRestart;
-		
-	}
-
-
 	void GameRestart(){
 		// Markers are destroyed rather than recycled on restart and are created anew each time.
+		GameEventManager.GameRestart -= GameRestart;
 		Destroy (gameObject);
 	}
 

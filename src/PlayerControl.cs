@@ -83,6 +83,9 @@ public class PlayerControl : MonoBehaviour
 	void GameRestart(){
 		DirectionCtr.SetActive(false);
 		
+		foreach(GameObject h in heart){
+			h.renderer.enabled = false;
+		}
 		heart[0].renderer.enabled = true;
 		heart[1].renderer.enabled = true;
 		heart[2].renderer.enabled = true;
