@@ -30,9 +30,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild (int i) { return children [i]; }
-
 		internal void CloneInto (Transform c, Transform newParent)
 		{
 			c.children = new List<Transform> ();
@@ -133,12 +130,11 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float mass = 1;
 
-		/// <summary>Force over one physics step: velocity grows by force / mass × 0.02.</summary>
+		/// <summary>Force over one physics step, on a body of mass 1: velocity grows by force × 0.02.</summary>
 		public void AddForce (Vector2 force)
 		{
-			velocity = velocity + force * (Time.fixedDeltaTime / mass);
+			velocity = velocity + force * Time.fixedDeltaTime;
 		}
 	}
 

@@ -268,7 +268,6 @@ namespace UnityEngine
 			frame++;
 			float dt = 1 / 60f;
 			Time.unscaledDeltaTime = dt;
-			Time.realtimeSinceStartup += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			// A finger comes down in a frame that has a physics step, so FixedUpdate sees it begin.
@@ -443,7 +442,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
 		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float timeScale = 1;
 	}
