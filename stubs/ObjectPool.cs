@@ -8,25 +8,8 @@ using System.Collections.Generic;
 /// </summary>
 public static class ObjectPoolExtensions {
 	// Recycled (inactive) instances of each prefab, and the prefab of every instance a pool made.
-	// Made on first use, since Engine.Launch resets statics.
-	static Dictionary<GameObject, List<GameObject>> pooled;
-	static Dictionary<GameObject, GameObject> prefabOf;
-
-	static Dictionary<GameObject, List<GameObject>> Pooled {
-		get {
-			if (pooled == null)
-				pooled = new Dictionary<GameObject, List<GameObject>> ();
-			return pooled;
-		}
-	}
-
-	static Dictionary<GameObject, GameObject> PrefabOf {
-		get {
-			if (prefabOf == null)
-				prefabOf = new Dictionary<GameObject, GameObject> ();
-			return prefabOf;
-		}
-	}
+	static Dictionary<GameObject, List<GameObject>> Pooled = new Dictionary<GameObject, List<GameObject>> ();
+	static Dictionary<GameObject, GameObject> PrefabOf = new Dictionary<GameObject, GameObject> ();
 
 	public static void CreatePool<T> (this T prefab) where T : Component
 	{

@@ -14,16 +14,8 @@ public class iTween : MonoBehaviour {
 
 	enum Kind { Move, Scale, Color, Shake }
 
-	// Live tweens of every object, so that Stop and the conflict check find them. Made on first
-	// use, since Engine.Launch resets statics.
-	static List<iTween> live;
-	static List<iTween> Live {
-		get {
-			if (live == null)
-				live = new List<iTween> ();
-			return live;
-		}
-	}
+	// Live tweens of every object, so that Stop and the conflict check find them.
+	static List<iTween> Live = new List<iTween> ();
 
 	Kind kind;
 	object[] request;

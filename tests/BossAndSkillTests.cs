@@ -7,11 +7,6 @@ using Xunit;
 /// <summary>Issue 4, jobs 8 to 15: bosses, stage 4, diamonds, bomb, time-stop, hit, revive, game over.</summary>
 public class BossAndSkillTests
 {
-	static int Live<T> () where T : Component
-	{
-		return Engine.Objects.Count (o => o.activeInHierarchy && o.GetComponent<T> () != null);
-	}
-
 	/// <summary>Two sharks (the scene's prefab) beside the duck.</summary>
 	static Enemy_Shark[] SharksAtTheDuck (Play play)
 	{
@@ -106,7 +101,7 @@ public class BossAndSkillTests
 			SetBossLife (stage, 0);
 			play.Do ("wait 1.2");
 			Assert.Equal (score + bonus, GameControl.score);
-			Assert.Equal (diamonds, GameControl.diamondsN - owned + Live<Pre_diamonds> ());
+			Assert.Equal (diamonds, GameControl.diamondsN - owned + Play.Live<Pre_diamonds> ().Length);
 			Assert.Equal ((stage + 1).ToString (), play.Show ("stage"));
 			Assert.Equal ("0", play.Show ("kills"));
 		}
@@ -172,10 +167,10 @@ public class BossAndSkillTests
 			var missile = Engine.Objects.Single (o => o.activeInHierarchy && o.GetComponent<Missile> () != null).GetComponent<Missile> ();
 			Assert.True (missile.mark.renderer.enabled && missile.missile.transform.localPosition.y > 20);
 			play.Do ("wait 1.5");
-			Assert.True (Live<Smoke> () > 0);
+			Assert.True (Play.Live<Smoke> ().Length > 0);
 			play.Do ("wait 1.5");
 			Assert.True (missile.explode.renderer.enabled && missile.collider2D.enabled);
-			Assert.Equal (9, Live<B_Bullet> ());
+			Assert.Equal (9, Play.Live<B_Bullet> ().Length);
 			play.Do ("wait 5.5");
 			Assert.Contains ("Enemy_Tortoise", play.Show ("enemies"));
 		}
@@ -242,7 +237,7 @@ public class BossAndSkillTests
 			Assert.Contains ("Bo_explode", play.Show ("sounds"));
 			play.Do ("wait 1", "click Skill_BombOnClick", "click Skill_BombOnClick", "wait 2", "click Skill_BombOnClick");
 			Assert.Equal ("0", play.Show ("bombs"));
-			Assert.Equal (0, Live<Skill_Bomb> ());
+			Assert.Equal (0, Play.Live<Skill_Bomb> ().Length);
 		}
 	}
 
@@ -259,7 +254,7 @@ public class BossAndSkillTests
 			Assert.Equal ("S_timeA, Time_reduce", Heard (play, "S_timeA", "Time"));
 			Assert.Equal ("2", play.Show ("timestops"));
 			Assert.Contains ("stoptime", play.Show ("panels"));
-			Assert.Equal (0, Live<B_Bullet> () + Live<Missile> ());
+			Assert.Equal (0, Play.Live<B_Bullet> ().Length + Play.Live<Missile> ().Length);
 			var overlay = play.Scene.CameraControl.stoptime;
 			Assert.InRange (overlay.renderer.material.color.a, 0.01f, 0.9f);   // fading in
 			var at = shark.transform.position;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +49,12 @@ public sealed class Play : IDisposable
 			if (line.StartsWith (name + ": "))
 				return line.Substring (name.Length + 2).TrimEnd ('\r');
 		throw new ArgumentException ("show has no line " + name);
+	}
+
+	/// <summary>The components T of the active objects.</summary>
+	public static T[] Live<T> () where T : Component
+	{
+		return Engine.Objects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent<T> ()).Where (c => c != null).ToArray ();
 	}
 
 	public void Dispose ()

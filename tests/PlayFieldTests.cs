@@ -26,11 +26,6 @@ public class PlayFieldTests
 		}
 	}
 
-	static T[] Live<T> () where T : Component
-	{
-		return Engine.Objects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent<T> ()).Where (c => c != null).ToArray ();
-	}
-
 	static int Count (string sounds, string name)
 	{
 		return sounds.Split (", ").Count (s => s == name);
@@ -44,10 +39,10 @@ public class PlayFieldTests
 			Shop.LV_fireCD = 5;   // every 0.2 s at speed 35
 			play.Do ("wait 0.6");   // the first shark is still more than 10 above the centre
 			Assert.Equal (0, Count (play.Show ("sounds"), "BD_fire"));
-			while (Live<P_Bullet> ().Length == 0)
+			while (Play.Live<P_Bullet> ().Length == 0)
 				play.Do ("wait 0.05");
-			var bullet = Live<P_Bullet> () [0];
-			var shark = Live<Enemy_Shark> () [0].transform.position;
+			var bullet = Play.Live<P_Bullet> () [0];
+			var shark = Play.Live<Enemy_Shark> () [0].transform.position;
 			Assert.True (Mathf.Abs (shark.y - CameraControl.screencenter.y) < 10);
 			Assert.Equal (35, bullet.rigidbody2D.velocity.magnitude, 2);
 			var v = bullet.rigidbody2D.velocity;
@@ -59,7 +54,7 @@ public class PlayFieldTests
 			play.Do ("wait 1.5");   // the shark is dead; the shots that missed it flew out of view
 			Assert.Equal ("1", play.Show ("kills"));
 			Assert.Equal ("none", play.Show ("enemies"));
-			Assert.Empty (Live<P_Bullet> ());
+			Assert.Empty (Play.Live<P_Bullet> ());
 		}
 	}
 
@@ -219,16 +214,16 @@ public class PlayFieldTests
 				else
 					play.Do ("wait 0.05");
 				exploded |= die.renderer.enabled;
-				bursts = System.Math.Max (bursts, Live<B_Bullet> ().Length);
+				bursts = System.Math.Max (bursts, Play.Live<B_Bullet> ().Length);
 			}
 			Assert.Equal (kills + 1, GameControl.kills);
 			Assert.Equal (before + score, GameControl.score);
 			Assert.True (exploded);
 			Assert.Equal (kind == "Enemy_Lapras" ? 8 : 0, bursts);
 			if (kind == "Enemy_Tortoise" || kind.StartsWith ("Enemy_UFO"))
-				Assert.Empty (Live<Coin> ());
+				Assert.Empty (Play.Live<Coin> ());
 			else
-				Assert.InRange (Live<Coin> ().Length, 0, 4);
+				Assert.InRange (Play.Live<Coin> ().Length, 0, 4);
 		}
 	}
 
@@ -246,7 +241,7 @@ public class PlayFieldTests
 			int shots = 0;
 			for (int frame = 0; frame < 60 * 8.5; frame++) {
 				play.Do ("wait 0.0167");
-				var live = Live<E_Bullet> ();
+				var live = Play.Live<E_Bullet> ();
 				shots += live.Count (b => !seen.Contains (b));
 				seen = new System.Collections.Generic.HashSet<E_Bullet> (live);
 			}
@@ -312,7 +307,7 @@ public class PlayFieldTests
 			play.Do ("wait 14.8");
 			Assert.Equal ("none", play.Show ("treasures"));
 			play.Do ("wait 0.3");
-			var t = Live<Treasure> ().Single ();
+			var t = Play.Live<Treasure> ().Single ();
 			var offset = t.transform.position - PlayerControl.player_P;
 			Assert.True (offset.magnitude >= 20);
 			Assert.True (t.sign.activeSelf && t.S_treasure.gameObject.activeSelf);
@@ -320,10 +315,10 @@ public class PlayFieldTests
 			Assert.Equal (0, (Mathf.Atan2 (toward.y, toward.x) * Mathf.Rad2Deg - t.sign.transform.eulerAngles.z + 540) % 360 - 180, 0);
 			GameControl.T_amount = 3;
 			play.Do ("wait 15");
-			Assert.Single (Live<Treasure> ());   // none while three lie about
+			Assert.Single (Play.Live<Treasure> ());   // none while three lie about
 			GameControl.T_amount = 1;
 			play.Do ("wait 15");
-			Assert.Equal (2, Live<Treasure> ().Length);
+			Assert.Equal (2, Play.Live<Treasure> ().Length);
 		}
 	}
 
@@ -364,7 +359,7 @@ public class PlayFieldTests
 			while (!PlayerControl.isfire)
 				play.Do ("wait 0.1");
 			play.Do ("wait 1");
-			Assert.Contains (Live<P_Bullet> (), b => b.tag == "D_Bullet");
+			Assert.Contains (Play.Live<P_Bullet> (), b => b.tag == "D_Bullet");
 			var eBullet = play.Scene.GameControl.Octopus.E_bullet;
 			var duck = ducks [1].GetComponent<P_Duck> ();
 			for (int hit = 1; hit <= 3; hit++) {
