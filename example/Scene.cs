@@ -267,13 +267,15 @@ public class Scene
 		// Panels (Button and CameraControl hide theirs when they wake and start)
 		Button.curtain = Pic ("curtain", ui);
 		Button.Ready_Go = Visual<tk2dSprite> ("Ready_Go", ui);
-		Button.Baffle = Pic ("Baffle", ui);
-		Button.youhui = Pic ("youhui", ui);
+		// The Baffle's full-screen collider takes the clicks of the buttons behind it; the offers and Pay_S lie in front.
+		Button.Baffle = Pic ("Baffle", ui, 0, 0, -1);
+		Button.Baffle.AddComponent<Collider> ();
+		Button.youhui = Pic ("youhui", ui, 0, 0, -2);
 		Btn ("youhui_close", Button.youhui);
-		Button.tejia = Pic ("tejia", ui);
+		Button.tejia = Pic ("tejia", ui, 0, 0, -2);
 		Btn ("tejia_close", Button.tejia);
 		Button.libao = Pic ("libao", ui);
-		Button.Pay_S = Pic ("Pay_S", ui);
+		Button.Pay_S = Pic ("Pay_S", ui, 0, 0, -2);
 		foreach (var pay in new[] { "Pay1jiao", "Pay1yuan", "Pay3yuan", "Pay8yuan", "Pay10yuan", "Pay28yuan", "Pay_close" })
 			Btn (pay, Button.Pay_S);
 		var fuhuo = Panel ("fuhuo", ui, false);
@@ -372,13 +374,16 @@ public class Scene
 	// ---- input ----
 
 	/// <summary>
-	/// Clicks a button as tk2d's UI does: only while its object is active and its collider enabled. The
-	/// handler runs at once; Program.Execute then runs the frame the click happens in.
+	/// Clicks a button as tk2d's UI does: only while its object is active, its collider enabled and no
+	/// active Baffle lies in front of it. The handler runs at once; Program.Execute then runs the frame
+	/// the click happens in.
 	/// </summary>
 	public bool Click (string handler)
 	{
+		var baffle = Button.Baffle;
 		foreach (var b in Buttons)
-			if (b.Handler == handler && b.Object.activeInHierarchy && b.Object.collider.enabled) {
+			if (b.Handler == handler && b.Object.activeInHierarchy && b.Object.collider.enabled
+				&& !(baffle.activeInHierarchy && baffle.transform.position.z < b.Object.transform.position.z)) {
 				b.Target.SendMessage (handler);
 				return true;
 			}
@@ -443,6 +448,7 @@ public class Scene
 			("treasures", Counted (live.Select (o => o.GetComponent<Treasure> ()).Where (t => t != null).Select (t => TreasureKinds [t.treasure.spriteId]))),
 			("followers", live.Count (o => o.GetComponent<P_Duck> () != null)),
 			("player", F1 (pos.x) + ", " + F1 (pos.y)),
+			("camera", F1 (camera.transform.position.x) + ", " + F1 (camera.transform.position.y)),
 			("hint", Help.gameObject.activeInHierarchy ? Help.help_T.text.Replace ("\n", " / ") : "none"),
 			("panels", panels.Count == 0 ? "none" : string.Join (", ", panels)),
 			("shop", string.Join (", ", Upgrades.Select (u => u.Row + " " + u.Level () + " " + ((tk2dTextMesh)Shop.GetType ().GetField (u.Price).GetValue (Shop)).text

@@ -127,6 +127,7 @@ public class Button : MonoBehaviour
 		But_Go.collider.enabled = true;
 		Ready_Go.gameObject.SetActive (false);
 		Skill_Time = false;
+		t = 0;
 		skill_bomb.transform.localScale = new Vector3 (5, 5, 1);
 		skill_time.transform.localScale = new Vector3 (5, 5, 1);
 		iTween.Stop(skill_bomb);
@@ -212,7 +213,7 @@ public class Button : MonoBehaviour
 		// A second click multiplies by -1 again, which returns the value to -1 (closed).
 		shop_a *= -1;
 		Time.timeScale = 0;
-		newshop.SetActive (true);
+		newshop.SetActive (shop_a != -1);
 		ShowShopHelp ();
 	}
 	void ShowShopHelp()

@@ -44,6 +44,8 @@ public class CameraControl : MonoBehaviour {
 	{
 		stoptime.renderer.material.color = new Color(1,1,1,1);
 		StopAllCoroutines();
+		// Skill may have been stopped before it silenced its looping sound.
+		EffectMusicController.Instance.Stop();
 		stoptime.SetActive (false);
 		isstop = false;
 		approveshake = true;

@@ -46,11 +46,11 @@ public class Skill_Bomb : MonoBehaviour
 		explode.Play ("explode");
 		CameraControl.isshake = true;
 		yield return new WaitForSeconds (0.136f);
-		// The hitbox is live for only 0.01 s, so targets are hit about once per bomb.
+		// The hitbox is live for one 0.02 s physics step, so targets are hit once per bomb.
 		collider2D.enabled = true;
-		yield return new WaitForSeconds (0.01f);
+		yield return new WaitForSeconds (0.02f);
 		collider2D.enabled = false;
-		// Timings after the sound add up to 0.1 + 0.136 + 0.01 + 0.354 = 0.6 s.
+		// Timings after the sound add up to 0.1 + 0.136 + 0.02 + 0.354 = 0.61 s.
 		yield return new WaitForSeconds (0.354f);
 		Destroy (gameObject);
 	}

@@ -241,6 +241,24 @@ public class BossAndSkillTests
 		}
 	}
 
+	[Fact]
+	public void EveryBombBlastHitsWhicheverFrameItComesIn ()
+	{
+		using (var play = new Play ().Playing ()) {
+			GameControl.kills = 60;
+			play.Do ("wait 0.2");
+			var boss = play.Scene.GameControl.Boss1;
+			foreach (var shark in Play.Live<Enemy_Shark> ())
+				shark.Recycle ();     // nothing else for the duck to aim at
+			Button.bomb_num = 6;
+			for (int i = 0; i < 90; i++) {     // bombs in six frames in a row: every phase of the frames against the 0.02 s steps
+				boss.transform.position = PlayerControl.player_P + new Vector3 (0, 11, 0);   // in reach, out of the duck's aim
+				play.Do (i < 6 ? "click Skill_BombOnClick" : "wait 0.0167");
+			}
+			Assert.Equal ("Boss1 258", play.Show ("boss"));
+		}
+	}
+
 	// ---- 12. Time-stop ----
 
 	[Fact]
@@ -272,6 +290,18 @@ public class BossAndSkillTests
 		}
 	}
 
+	[Fact]
+	public void HomeDuringATimeStopEndsItAndSilencesItsLoop ()
+	{
+		using (var play = new Play ().Playing ()) {
+			play.Do ("click Skill_TimeOnClick", "wait 3.5", "click PauseOnClick", "click HomeOnClick", "wait 3");
+			Assert.False (EffectMusicController.Instance.loopSource.isPlaying);
+			play.Do ("click Start_OnClick", "wait 4.5", "click youhui_close", "click tejia_close", "wait 0.1",
+				"click Skill_TimeOnClick", "wait 7.5", "click Skill_TimeOnClick");
+			Assert.Equal ("2", play.Show ("timestops"));
+		}
+	}
+
 	// ---- 13. Hit ----
 
 	[Fact]
@@ -283,6 +313,9 @@ public class BossAndSkillTests
 			Assert.Equal ("2", play.Show ("lives"));
 			Assert.NotEqual (Vector3.zero, Camera.main.transform.position - new Vector3 (0, 0, -10));
 			Assert.True (play.Scene.PlayerControl.Bubble.renderer.enabled);
+			Shop.Lv_speed = 2;     // bought while shielded: the price follows the level, the speed keeps the shield's +3
+			play.Do ("wait 0.05");
+			Assert.Contains ("speed 2 240", play.Show ("shop"));
 			Assert.Equal (10f, Shop.P_speed);
 			play.Scene.GameControl.shark.Spawn (PlayerControl.player_P);
 			play.Do ("wait 3");
@@ -290,7 +323,7 @@ public class BossAndSkillTests
 			Assert.Equal (-0.5f, play.Scene.PlayerControl.invincible_time.ClipRect.y, 1);
 			play.Do ("wait 3.1");
 			Assert.False (play.Scene.PlayerControl.Bubble.renderer.enabled);
-			Assert.Equal (7f, Shop.P_speed);
+			Assert.Equal (9f, Shop.P_speed);
 			play.Scene.GameControl.Boss1.GetComponent<Enemy_Boss1> ().B_bullet.Spawn (PlayerControl.player_P);
 			play.Do ("wait 0.05");
 			Assert.Equal ("1", play.Show ("lives"));

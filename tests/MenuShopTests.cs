@@ -51,7 +51,9 @@ public class MenuShopTests
 	public void ReturningPlayerStartsThroughTheOfferPanels ()
 	{
 		using (var play = new Play ().Launch ("teachover=1")) {
-			play.Do ("click Start_OnClick", "wait 4");
+			play.Do ("click Start_OnClick");
+			Assert.Equal ("cannot click Skill_BombOnClick now\ncannot click PauseOnClick now\n",
+				play.Do ("click Skill_BombOnClick", "click PauseOnClick", "wait 4").Replace ("\r", ""));
 			Assert.Equal ("Baffle, youhui, libao", play.Show ("panels"));
 			play.Do ("click youhui_close");
 			Assert.Equal ("Baffle, tejia, libao", play.Show ("panels"));
@@ -96,9 +98,10 @@ public class MenuShopTests
 			Assert.Contains ("teachover=1", File.ReadAllText (play.Prefs));
 			play.Do ("click NewShop_close");
 			Shop.P_life = 8;
+			int kills = GameControl.kills;
 			play.Do ("wait 16");
 			Assert.Equal ("1", play.Show ("timescale"));
-			Assert.NotEqual ("none", play.Show ("enemies"));
+			Assert.True (GameControl.kills > kills);    // the waves go on
 			Assert.NotEqual ("none", play.Show ("treasures"));
 		}
 	}
@@ -356,7 +359,7 @@ public class MenuShopTests
 			for (int i = 0; i < 2; i++) {
 				play.Do ("click Shop_OnClick", "click PauseOnClick");
 				Assert.Equal ("newshop, NS_goods1", play.Show ("panels"));
-				play.Do ("click NewShop_close", "wait 0.1");
+				play.Do (i == 0 ? "click NewShop_close" : "click Shop_OnClick", "wait 0.1");    // the cart closes it too
 				Assert.Equal ("none", play.Show ("panels"));
 				Assert.Equal ("1", play.Show ("timescale"));
 				Assert.Equal (-1, Button.shop_a);

@@ -21,8 +21,8 @@ public class PlayFieldTests
 			play.Do ("touch 640 360", "drag 1000 700", "wait 10");
 			var pos = pc.transform.position;
 			Assert.True (pos.x > 35 && pos.x < 35.3f && pos.y > 24 && pos.y < 24.3f, pos.ToString ());
-			var cam = play.Scene.CameraControl.transform.position;
-			Assert.True (cam.x > 19 && cam.x < 21 && cam.y > 14 && cam.y < 16, cam.ToString ());
+			var cam = play.Show ("camera").Split (", ").Select (float.Parse).ToArray ();
+			Assert.True (cam [0] > 19 && cam [0] < 21 && cam [1] > 14 && cam [1] < 16, play.Show ("camera"));
 		}
 	}
 
@@ -296,6 +296,12 @@ public class PlayFieldTests
 			Assert.True (late.renderer.material.color.a < 1);
 			play.Do ("wait 0.5");
 			Assert.False (late.gameObject.activeSelf);
+			Coin again;    // its disappear calls still due go on after the recycle: a coin reusing it goes too
+			do
+				again = prefab.Spawn (new Vector3 (-12, -8, 0));
+			while (again != late);
+			play.Do ("wait 0.1");
+			Assert.False (late.gameObject.activeSelf);
 		}
 	}
 
@@ -347,6 +353,8 @@ public class PlayFieldTests
 	{
 		using (var play = new Play ().Playing ()) {
 			Shielded ();
+			var eBullet = play.Scene.GameControl.Octopus.E_bullet;
+			eBullet.Spawn (new Vector3 (0, 30, 0)).Recycle ();   // the hits below reuse this bullet, made before the ducks
 			var prefab = play.Scene.GameControl.treasure.P_Ducks;
 			var ducks = new[] { new Vector3 (-3, 3, 0), new Vector3 (3, -3, 0) }.Select (p => (GameObject)Object.Instantiate (prefab, p, Quaternion.identity)).ToArray ();
 			play.Do ("touch 640 360", "drag 400 360", "wait 2", "lift", "wait 0.5");
@@ -360,7 +368,6 @@ public class PlayFieldTests
 				play.Do ("wait 0.1");
 			play.Do ("wait 1");
 			Assert.Contains (Play.Live<P_Bullet> (), b => b.tag == "D_Bullet");
-			var eBullet = play.Scene.GameControl.Octopus.E_bullet;
 			var duck = ducks [1].GetComponent<P_Duck> ();
 			for (int hit = 1; hit <= 3; hit++) {
 				eBullet.Spawn (duck.transform.position + new Vector3 (0, 0.5f, 0));

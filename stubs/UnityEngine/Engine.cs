@@ -136,7 +136,6 @@ namespace UnityEngine
 				foreach (var co in coroutines)
 					if (co.owner == mb)
 						co.done = true;
-				invokes.RemoveAll (p => p.owner == mb);
 				if (mb.awoken && mb.enabled)
 					Call (mb, "OnDisable");
 			}
@@ -292,8 +291,7 @@ namespace UnityEngine
 					p.at += p.repeat;
 				else
 					invokes.Remove (p);
-				if (p.owner.gameObject.activeInHierarchy)
-					Call (p.owner, p.name);
+				Call (p.owner, p.name);
 			}
 			foreach (var co in coroutines.ToArray ())
 				if (!co.done && co.resumeFrame <= frame && co.resumeAt <= Time.time + 1e-6f && co.owner.gameObject.activeInHierarchy)
@@ -375,7 +373,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// One step of 0.02 s: bodies move by their velocity, then each new overlap of two enabled
-		/// circle colliders on active objects sends OnTriggerEnter2D to every behaviour on both.
+		/// circle colliders on active objects sends OnTriggerEnter2D to every behaviour on both, a
+		/// side whose own object was deactivated or collider turned off meanwhile excepted.
 		/// </summary>
 		static void Physics ()
 		{
@@ -422,7 +421,7 @@ namespace UnityEngine
 
 		static void Trigger (Collider2D self, Collider2D other)
 		{
-			if (!self.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy || !self.enabled || !other.enabled)
+			if (!self.gameObject.activeInHierarchy || !self.enabled)
 				return;
 			foreach (var c in self.gameObject.components.ToArray ()) {
 				var mb = c as MonoBehaviour;
