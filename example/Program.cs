@@ -41,7 +41,7 @@ public static class Program
 	public static void Execute (Scene scene, string line, TextWriter output)
 	{
 		var w = line.Split ((char[])null, StringSplitOptions.RemoveEmptyEntries);
-		if (w.Length == 0 || w [0].StartsWith ("#"))
+		if (w.Length == 0)
 			return;
 		float x = 0, y = 0;
 		bool Numbers (int count) => w.Length == count + 1 && (count < 1 || Parse (w [1], out x)) && (count < 2 || Parse (w [2], out y));

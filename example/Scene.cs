@@ -23,8 +23,6 @@ public class Scene
 	public readonly List<(string Handler, GameObject Object, GameObject Target)> Buttons = new List<(string, GameObject, GameObject)> ();
 	/// <summary>The panels that `show` lists, by name.</summary>
 	public readonly Dictionary<string, GameObject> Panels = new Dictionary<string, GameObject> ();
-	/// <summary>The shop's upgrade rows (power, speed, rate, range, health, lucky, timestop), by name.</summary>
-	public readonly Dictionary<string, GameObject> Rows = new Dictionary<string, GameObject> ();
 
 	/// <summary>The shop's upgrades: row name (as Lv_star finds it), page, buy handler, Shop price text, NewShop pips, level, buy flag.</summary>
 	public static readonly (string Row, int Page, string Handler, string Price, string Pips, Func<int> Level, Func<bool> Buyable)[] Upgrades = {
@@ -46,7 +44,6 @@ public class Scene
 
 	tk2dSpriteAnimation library;
 	GameObject ui;
-	readonly List<MonoBehaviour> scripts = new List<MonoBehaviour> ();
 
 	/// <summary>A fresh program with the scene loaded and its first frame run (Start, the title drawn).</summary>
 	public static Scene Load (string prefsPath, int seed)
@@ -78,7 +75,6 @@ public class Scene
 		foreach (var f in typeof(T).GetFields ())
 			if (f.FieldType == typeof(AudioClip) && f.GetValue (script) == null)
 				f.SetValue (script, new AudioClip (f.Name));
-		scripts.Add (script);
 		return script;
 	}
 
@@ -217,7 +213,6 @@ public class Scene
 		var cam = Obj ("tk2dCamera", null, 0, 0, -10);
 		cam.tag = "MainCamera";
 		var camera = cam.AddComponent<Camera> ();
-		camera.orthographic = true;
 		camera.orthographicSize = 10;
 		camera.pixelWidth = 1280;
 		camera.pixelHeight = 720;
@@ -302,7 +297,7 @@ public class Scene
 		foreach (var exchange in new[] { "DiamondsOnClick", "D400", "D1000" })
 			Btn (exchange, ns.NS_goods4);
 		foreach (var u in Upgrades) {
-			var row = Rows [u.Row] = Pic (u.Row, pages [u.Page]);
+			var row = Pic (u.Row, pages [u.Page]);
 			Btn (u.Handler, row, name: "buy");
 			Set (Shop, u.Price, Text ("price", row, ""));
 			Set (ns, u.Pips, Enumerable.Range (0, 5).Select (i => Pic ("pip" + i, row)).ToArray ());
@@ -358,17 +353,6 @@ public class Scene
 		holder.SetActive (false);
 		foreach (var name in PanelNames)
 			Panels [name] = Engine.Objects.First (o => o.name == name);
-	}
-
-	/// <summary>Public fields of the scene's scripts that hold no object (a script that touches one would fail).</summary>
-	public List<string> Unwired ()
-	{
-		var list = new List<string> ();
-		foreach (var s in scripts)
-			foreach (var f in s.GetType ().GetFields ())
-				if (!f.FieldType.IsValueType && f.FieldType != typeof(string) && f.GetValue (s) == null)
-					list.Add (s.gameObject.name + "." + s.GetType ().Name + "." + f.Name);
-		return list;
 	}
 
 	// ---- input ----

@@ -31,13 +31,9 @@ public class EffectMusicController : MonoBehaviour {
 		effectSource.PlayOneShot (clip);
 	}
 
-	/// <summary>Mode "loop" plays the clip looping until Stop; any other mode plays it once.</summary>
+	/// <summary>Plays the clip looping until Stop (the mode the scripts give is "loop").</summary>
 	public void Play (AudioClip clip, string mode)
 	{
-		if (mode != "loop") {
-			Play (clip);
-			return;
-		}
 		loopSource.clip = clip;
 		loopSource.loop = true;
 		loopSource.Play ();

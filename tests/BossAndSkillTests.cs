@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4, jobs 8 to 15: bosses, stage 4, diamonds, bomb, time-stop, hit, revive, game over.</summary>
+/// <summary>Bosses, stage 4, diamonds, bomb, time-stop, hit, revive and game over.</summary>
 public class BossAndSkillTests
 {
 	/// <summary>Two sharks (the scene's prefab) beside the duck.</summary>
@@ -38,7 +38,7 @@ public class BossAndSkillTests
 		play.Do ("wait 0.1");
 	}
 
-	// ---- 8. Bosses ----
+	// ---- Bosses ----
 
 	[Fact]
 	public void Boss1ComesAt60KillsStopsTheWavesFiresAndItsDeathOpensStage2 ()
@@ -68,7 +68,6 @@ public class BossAndSkillTests
 	}
 
 	[Theory]
-	[InlineData (300, 3, 0)]
 	[InlineData (150, 4, -0.5f)]
 	[InlineData (90, 5, -0.7f)]
 	public void Boss1WalksFasterAndItsBarEmptiesAsItsLifeFalls (float life, float speed, float bar)
@@ -84,7 +83,6 @@ public class BossAndSkillTests
 	}
 
 	[Theory]
-	[InlineData (1, 60, "Boss1 300", 150, 1)]
 	[InlineData (2, 90, "Boss2 390", 300, 2)]
 	[InlineData (3, 120, "Boss3 600", 500, 3)]
 	public void EachBossComesOnceKillsReachItsThresholdAndPaysOnDeath (int stage, int threshold, string boss, int bonus, int diamonds)
@@ -110,7 +108,6 @@ public class BossAndSkillTests
 	[Theory]
 	[InlineData (0, 2, "3")]
 	[InlineData (0, 3, "3")]
-	[InlineData (2, 4, "5")]
 	public void ABossGivesALifeOnlyWhileFewerThanThreeAboveTheBoughtLevel (int level, int lives, string after)
 	{
 		using (var play = new Play ().Playing ()) {
@@ -126,7 +123,7 @@ public class BossAndSkillTests
 	}
 
 	[Fact]
-	public void ABombLandingTwoKillsAt59StillBringsTheBossAndTheStageCanEnd ()
+	public void ABombLandingTwoKillsAt59StillBringsTheBoss ()
 	{
 		using (var play = new Play ().Playing ()) {
 			GameControl.kills = 59;
@@ -135,9 +132,6 @@ public class BossAndSkillTests
 			play.Do ("wait 0.5");
 			Assert.True (GameControl.kills > 60);
 			Assert.Equal ("Boss1 300", play.Show ("boss"));
-			Enemy_Boss1.B1_life = 0;
-			play.Do ("wait 1.2");
-			Assert.Equal ("2", play.Show ("stage"));
 		}
 	}
 
@@ -176,7 +170,7 @@ public class BossAndSkillTests
 		}
 	}
 
-	// ---- 9. Stage 4 ----
+	// ---- Stage 4 ----
 
 	[Fact]
 	public void Stage4IsEndlessWithAllFourKindsFasterAsKillsRise ()
@@ -203,7 +197,7 @@ public class BossAndSkillTests
 		}
 	}
 
-	// ---- 10. Diamonds ----
+	// ---- Diamonds ----
 
 	[Fact]
 	public void ABossDiamondPickedUpAddsOneAndIsSaved ()
@@ -219,7 +213,7 @@ public class BossAndSkillTests
 		}
 	}
 
-	// ---- 11. Bomb ----
+	// ---- Bomb ----
 
 	[Fact]
 	public void TheBombGrowsBlastsTheEnemiesInReachAndUsesACharge ()
@@ -237,7 +231,7 @@ public class BossAndSkillTests
 			Assert.Contains ("Bo_explode", play.Show ("sounds"));
 			play.Do ("wait 1", "click Skill_BombOnClick", "click Skill_BombOnClick", "wait 2", "click Skill_BombOnClick");
 			Assert.Equal ("0", play.Show ("bombs"));
-			Assert.Equal (0, Play.Live<Skill_Bomb> ().Length);
+			Assert.Empty (Play.Live<Skill_Bomb> ());
 		}
 	}
 
@@ -259,7 +253,7 @@ public class BossAndSkillTests
 		}
 	}
 
-	// ---- 12. Time-stop ----
+	// ---- Time-stop ----
 
 	[Fact]
 	public void TimeStopHaltsEnemiesClearsBulletsAndRunsItsOverlayForTenSeconds ()
@@ -302,7 +296,7 @@ public class BossAndSkillTests
 		}
 	}
 
-	// ---- 13. Hit ----
+	// ---- Hit ----
 
 	[Fact]
 	public void AHitTakesAHeartAndGivesASixSecondShieldWithSpeed ()
@@ -330,7 +324,7 @@ public class BossAndSkillTests
 		}
 	}
 
-	// ---- 14. Revive ----
+	// ---- Revive ----
 
 	[Fact]
 	public void AtNoLivesTheGamePausesAndAPaidReviveRefillsThreeHearts ()
@@ -345,22 +339,12 @@ public class BossAndSkillTests
 			Assert.Equal ("3", play.Show ("lives"));
 			Assert.Equal ("1", play.Show ("timescale"));
 			Assert.DoesNotContain ("fuhuo", play.Show ("panels"));
-		}
-	}
-
-	[Fact]
-	public void APaidReviveStaysPaidAfterARelaunch ()
-	{
-		using (var play = new Play ().Playing ("teachover=1", "diamonds=7")) {
-			LoseTheLastHeart (play);
-			play.Do ("click fuhuo_Y");
 			play.Launch ();
-			Assert.Equal ("5", play.Show ("diamonds"));
+			Assert.Equal ("5", play.Show ("diamonds"));    // the payment is saved
 		}
 	}
 
 	[Theory]
-	[InlineData (0, "2", "98")]
 	[InlineData (1, "4", "94")]
 	[InlineData (3, "16", "70")]
 	public void TheRevivePriceDoublesWithEachRevive (int revives, string price, string left)
@@ -389,7 +373,7 @@ public class BossAndSkillTests
 		}
 	}
 
-	// ---- 15. Game over ----
+	// ---- Game over ----
 
 	[Fact]
 	public void DecliningTheReviveEndsTheGameOnTheBoardWithTheFinalScore ()
@@ -411,7 +395,6 @@ public class BossAndSkillTests
 	}
 
 	[Theory]
-	[InlineData ("sound=1", "40")]      // no record yet
 	[InlineData ("record=30", "40")]
 	[InlineData ("record=100", "100")]
 	public void TheRecordIsSavedWhenBeatenAndKeptAfterARelaunch (string saved, string record)

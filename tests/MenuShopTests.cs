@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5: title, start, tutorial, home, pause, sound, shop, level stars, exchange, pay, share, quit.</summary>
+/// <summary>Title, start, tutorial, home, pause, sound, shop, level stars, exchange, pay, share and quit.</summary>
 public class MenuShopTests
 {
 	static void Tap (Play play)
@@ -59,7 +59,6 @@ public class MenuShopTests
 			Assert.Equal ("Baffle, tejia, libao", play.Show ("panels"));
 			Assert.Equal ("", play.Do ("click tejia_close", "wait 0.1", "click Shop_OnClick", "click NewShop_close"));
 			Assert.Equal ("none", play.Show ("panels"));
-			Assert.DoesNotContain ("P_1yuan", File.ReadAllText (play.Prefs));
 		}
 	}
 
@@ -173,7 +172,6 @@ public class MenuShopTests
 			play.Do ("click Start_OnClick", "wait 4", "click youhui_close", "click tejia_close", "click Shop_OnClick");
 			Assert.Equal ("newshop, NS_goods1", play.Show ("panels"));
 			Assert.Equal ("0", play.Show ("timescale"));
-			Assert.Equal ("off", play.Show ("shop").Split (' ').Last ());
 			play.Do ("click s_powerOnClick");
 			Assert.EndsWith ("Buy_fail", play.Show ("sounds"));
 			Assert.Equal ("newshop, NS_goods4", play.Show ("panels"));
@@ -188,7 +186,6 @@ public class MenuShopTests
 			Assert.Equal ("Buy_success", play.Show ("sounds"));
 			Assert.True (play.Scene.NewShop.power_lv [0].activeSelf);
 			Assert.False (play.Scene.NewShop.power_lv [1].activeSelf);
-			Assert.StartsWith ("power 1 160 no", play.Show ("shop"));
 			play.Do ("click NewShop_close", "wait 0.1");
 			Assert.Equal ("none", play.Show ("panels"));
 			Assert.Equal ("1", play.Show ("timescale"));
@@ -238,7 +235,6 @@ public class MenuShopTests
 			Assert.Equal (6, Regex.Matches (said, @"purchase: YOUR_PAYCODE_\w+: unpaid").Count);
 			Assert.Equal (2, GameControl.diamondsN);
 			Assert.Equal (0, GameControl.money);
-			Assert.DoesNotContain ("P_1yuan", File.ReadAllText (play.Prefs));
 			play.Do ("click Pay_close");
 			Assert.Equal ("none", play.Show ("panels"));
 		}

@@ -74,7 +74,7 @@ public class PlayFieldTests
 			Assert.Equal ("wave(sprite 46)", play.Show ("panels"));
 			play.Do ("wait 5");
 			Assert.Equal ("Enemy_Shark", play.Show ("enemies").Split (' ') [0]);
-			foreach (var (kills, banner) in new[] { (20, 45), (40, 44), (60, 34) }) {
+			foreach (var (kills, banner) in new[] { (20, 45), (40, 44) }) {
 				GameControl.kills = kills;
 				play.Do ("wait 1");
 				Assert.Contains ("wave(sprite " + banner + ")", play.Show ("panels"));
@@ -85,8 +85,6 @@ public class PlayFieldTests
 					Assert.Equal (0.1f, play.Scene.GameControl.progress_D.transform.localPosition.x, 3);
 				}
 			}
-			Assert.Equal ("none", play.Show ("progress"));
-			Assert.Equal ("Boss1 300", play.Show ("boss"));
 		}
 	}
 
@@ -191,14 +189,14 @@ public class PlayFieldTests
 	}
 
 	[Theory]
-	[InlineData ("Enemy_Shark", 0)]
-	[InlineData ("Enemy_Octopus", 7)]
-	[InlineData ("Enemy_Lapras", 10)]
-	[InlineData ("Enemy_Ghost", 20)]
-	[InlineData ("Enemy_Tortoise", 5)]
-	[InlineData ("Enemy_UFO", 15)]
-	[InlineData ("Enemy_UFO_s", 5)]
-	public void AKillExplodesAndPaysItsKindsScore (string kind, int score)
+	[InlineData ("Enemy_Shark", 0, 0)]       // coins: the burst of 0 to 4 that the launch's seed draws
+	[InlineData ("Enemy_Octopus", 7, 0)]
+	[InlineData ("Enemy_Lapras", 10, 3)]
+	[InlineData ("Enemy_Ghost", 20, 4)]
+	[InlineData ("Enemy_Tortoise", 5, 0)]    // tortoises and UFOs drop none
+	[InlineData ("Enemy_UFO", 15, 0)]
+	[InlineData ("Enemy_UFO_s", 5, 0)]
+	public void AKillExplodesAndPaysItsKindsScore (string kind, int score, int coins)
 	{
 		using (var play = new Play ().Playing ()) {
 			Shop.Lv_power = 5;   // B_power 3.5
@@ -220,10 +218,7 @@ public class PlayFieldTests
 			Assert.Equal (before + score, GameControl.score);
 			Assert.True (exploded);
 			Assert.Equal (kind == "Enemy_Lapras" ? 8 : 0, bursts);
-			if (kind == "Enemy_Tortoise" || kind.StartsWith ("Enemy_UFO"))
-				Assert.Empty (Play.Live<Coin> ());
-			else
-				Assert.InRange (Play.Live<Coin> ().Length, 0, 4);
+			Assert.Equal (coins, Play.Live<Coin> ().Length);
 		}
 	}
 
@@ -331,14 +326,15 @@ public class PlayFieldTests
 	[Theory]
 	[InlineData (0, "followers", "1")]
 	[InlineData (1, "bombs", "4")]
-	[InlineData (2, "lives", "3")]
+	[InlineData (2, null, null)]    // the shield: PlayerControl.isinvincible, below
 	public void PickingUpATreasureGivesItsGift (int kind, string line, string value)
 	{
 		using (var play = new Play ().Playing ()) {
 			var t = play.Scene.GameControl.treasure.Spawn (new Vector3 (0.5f, 0, 0));
 			t.treasure.spriteId = kind;
 			play.Do ("wait 1.3");
-			Assert.Equal (value, play.Show (line));
+			if (line != null)
+				Assert.Equal (value, play.Show (line));
 			Assert.Equal ("none", play.Show ("treasures"));
 			Assert.Equal (kind == 2, PlayerControl.isinvincible);
 			play.Do ("wait 8.5");

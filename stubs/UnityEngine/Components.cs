@@ -141,7 +141,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera: screen pixels to world units by its position and size.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public int pixelWidth = 1280;
 		public int pixelHeight = 720;

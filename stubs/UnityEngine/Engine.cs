@@ -8,7 +8,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	/// <summary>
-	/// The host's side of the stand-in: launch, scene loading, frames, input. It follows HOST.md:
+	/// The host's side of the stand-in: launch, scene loading, frames, input. It follows Unity's rules:
 	/// Start, then FixedUpdate steps of 0.02 s with physics and trigger contacts, Update in the order
 	/// the objects were made, invokes, coroutines, and the Destroy calls of the frame.
 	/// </summary>
@@ -445,7 +445,7 @@ namespace UnityEngine
 		public static float timeScale = 1;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public enum KeyCode { None, Escape }
 
