@@ -21,7 +21,7 @@ public class PlayFieldTests
 			play.Do ("touch 640 360", "drag 1000 700", "wait 10");
 			var pos = pc.transform.position;
 			Assert.True (pos.x > 35 && pos.x < 35.3f && pos.y > 24 && pos.y < 24.3f, pos.ToString ());
-			var cam = play.Show ("camera").Split (", ").Select (float.Parse).ToArray ();
+			var cam = play.Show ("camera").Split (", ").Select (v => float.Parse (v, System.Globalization.CultureInfo.InvariantCulture)).ToArray ();
 			Assert.True (cam [0] > 19 && cam [0] < 21 && cam [1] > 14 && cam [1] < 16, play.Show ("camera"));
 		}
 	}
