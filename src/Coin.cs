@@ -15,6 +15,7 @@ public class Coin : MonoBehaviour {
 	void OnEnable()
 	{
 		near = false;
+		renderer.material.color = new Color (1f, 1f, 1f, 1f);
 		GameEventManager.GameRestart += GameRestart;
 		// Pushes the coin slightly back in z, to 0.1.
 		transform.localPosition = new Vector3 (transform.localPosition.x, transform.localPosition.y, 0.1f);

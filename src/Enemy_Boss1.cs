@@ -50,6 +50,7 @@ public class Enemy_Boss1 : MonoBehaviour {
 	}
 	void OnEnable  () {
 		renderer.material.color = new Color (1f, 1f, 1f, 1f);
+		collider2D.enabled = true;
 		enable = true;
 		GameEventManager.GameRestart += GameRestart;
 		GameEventManager.GameOver += GameOver;

@@ -46,6 +46,9 @@ public class Enemy_Boss2 : MonoBehaviour {
 	void OnEnable () {
 		renderer.material.color = new Color (1f, 1f, 1f, 1f);
 		enable = true;
+		Once_A = false;
+		Once_B = false;
+		Once_a = 0;
 		GameEventManager.GameRestart += GameRestart;
 		// Shining restarts itself, so it runs until the object is disabled.
 		StartCoroutine ("Shining");
@@ -92,7 +95,9 @@ public class Enemy_Boss2 : MonoBehaviour {
 		}
 		if (enable) {
 		
-			Boss2_M ();
+			// The death sequence holds the boss where it fell.
+			if (!Once_B)
+				Boss2_M ();
 			// Published as a static so other objects can read the boss position.
 			Boss2_P = transform.position;
 			if (B2_life <= 0 && !Once_B)

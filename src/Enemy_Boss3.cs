@@ -43,6 +43,7 @@ public class Enemy_Boss3 : MonoBehaviour
     void OnEnable()
     {
         renderer.material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+        collider2D.enabled = true;
         enable = true;
         GameEventManager.GameRestart += GameRestart;
         GameEventManager.GameOver += GameOver;
@@ -219,6 +220,8 @@ public class Enemy_Boss3 : MonoBehaviour
     IEnumerator disappear()
     {
         CancelInvoke("firearound");
+        StopCoroutine("Missile_A");
+        StopCoroutine("Tortoise_A");
         explode.renderer.material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
         GameControl.kills++;
         // Adds the running kill count, which includes this kill, to the total before kills is

@@ -90,7 +90,7 @@ public class Enemy_Ghost : MonoBehaviour
                 StopCoroutine("fire");
                 StartCoroutine("disappear");
             }
-            else
+            else if (E_life > 0)
             {
                 Enemy_Move();
             }

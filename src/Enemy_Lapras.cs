@@ -81,7 +81,7 @@ public class Enemy_Lapras : MonoBehaviour
             {
                 StartCoroutine("disappear");
             }
-            else
+            else if (E_life > 0)
             {
                 Enemy_Move();
             }

@@ -90,7 +90,7 @@ public class Enemy_Octopus : MonoBehaviour
                 StopCoroutine("fire");                                                                      //啟動停止射擊
                 StartCoroutine("disappear");                                                                //啟動disappear()
             }
-            else
+            else if (E_life > 0)
             {
                 Enemy_Move();                                                                               //追蹤玩家
             }

@@ -93,7 +93,7 @@ public class Enemy_Shark : MonoBehaviour
             {
                 StartCoroutine("disappear");                                                                //啟動disappear()
             }
-            else
+            else if (E_life > 0)
             {
                 Enemy_Move();                                                                               //敵人追蹤
             }

@@ -73,7 +73,7 @@ public class Enemy_Tortoise : MonoBehaviour
                 StopCoroutine("fire");                                                                      //停止射擊
                 StartCoroutine("disappear");                                                                //啟動disappear()
             }
-            else
+            else if (E_life > 0)
             {
                 Enemy_Move();                                                                               //追蹤玩家
             }

@@ -79,12 +79,16 @@ public class Shop : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Subscribes on every enable but never unsubscribes, so each extra enable adds another
-	/// GameRestart handler.
+	/// Subscribes on every enable and unsubscribes on disable, so one GameRestart handler is held.
 	/// </summary>
 	void OnEnable ()
 	{       
 		GameEventManager.GameRestart += GameRestart;
+	}
+
+	void OnDisable ()
+	{
+		GameEventManager.GameRestart -= GameRestart;
 	}
 
 	/// <summary>

@@ -14,6 +14,7 @@ public class Treasure : MonoBehaviour
 		treasure.renderer.enabled = true;
 		collider2D.enabled = true;
 		eggbreak.renderer.enabled =false ;
+		eggbreak.renderer.material.color = new Color (1f, 1f, 1f, 1f);
 		GameEventManager.GameRestart += GameRestart;		
       
 		// T_amount counts live pickups; every pickup path decrements it once.

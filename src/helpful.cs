@@ -182,7 +182,7 @@ public class helpful : MonoBehaviour
 		if (n == 1) {
 			skills.spriteId = 4;
 			help_T.transform.localPosition = new Vector3 (-4.43f, -0.89f, -0.01f);
-			help_T.text = "升级移速，\n可以增加伤害和子弹大小";	
+			help_T.text = "升级移速，\n可以增加移动速度";	
 		}
 		if (n == 2) {
 			skills.spriteId = 9;

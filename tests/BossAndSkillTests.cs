@@ -122,6 +122,29 @@ public class BossAndSkillTests
 		}
 	}
 
+	[Theory]
+	[InlineData (1, 60, "Boss1 300")]
+	[InlineData (2, 90, "Boss2 390")]
+	[InlineData (3, 120, "Boss3 600")]
+	public void ABossKilledInOneGameIsHitAndKilledAgainInTheNext (int stage, int threshold, string boss)
+	{
+		using (var play = new Play ().Playing ()) {
+			for (int game = 1; game <= 2; game++) {
+				GameControl.stage = stage;
+				GameControl.kills = threshold;
+				play.Do ("wait 0.2");
+				var gc = play.Scene.GameControl;
+				new[] { gc.Boss1, gc.Boss2, gc.Boss3 } [stage - 1].transform.position = PlayerControl.player_P + new Vector3 (0, 5, 0);
+				play.Do ("wait 1");
+				Assert.NotEqual (boss, play.Show ("boss"));     // the duck's shots hit it
+				SetBossLife (stage, 0);
+				play.Do ("wait 1.5");
+				Assert.Equal ((stage + 1).ToString (), play.Show ("stage"));
+				play.NextGame ();
+			}
+		}
+	}
+
 	[Fact]
 	public void ABombLandingTwoKillsAt59StillBringsTheBoss ()
 	{
@@ -391,6 +414,17 @@ public class BossAndSkillTests
 			Assert.Equal (new Vector3 (4, 4, 1), play.Scene.Button.endboard.transform.localScale);
 			Assert.Equal ("40", play.Show ("final"));
 			Assert.Equal ("40", play.Show ("record"));
+		}
+	}
+
+	[Fact]
+	public void DecliningTheReviveInALaterGameEndsItOnce ()
+	{
+		using (var play = new Play ().Playing ().NextGame ()) {
+			LoseTheLastHeart (play);
+			play.Do ("show", "click fuhuo_N", "wait 1");
+			Assert.Equal ("P_die, GameOverA", Heard (play, "P_die", "GameOverA"));
+			Assert.Equal (-1, Shop.P_life);
 		}
 	}
 

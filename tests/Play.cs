@@ -33,6 +33,13 @@ public sealed class Play : IDisposable
 		return this;
 	}
 
+	/// <summary>Pause, Home, and the same player's next game.</summary>
+	public Play NextGame ()
+	{
+		Do ("click PauseOnClick", "click HomeOnClick", "wait 3", "click Start_OnClick", "wait 4.5", "click youhui_close", "click tejia_close", "wait 0.1");
+		return this;
+	}
+
 	/// <summary>Runs typed lines; returns what they printed.</summary>
 	public string Do (params string[] lines)
 	{

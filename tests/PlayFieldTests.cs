@@ -295,6 +295,7 @@ public class PlayFieldTests
 			do
 				again = prefab.Spawn (new Vector3 (-12, -8, 0));
 			while (again != late);
+			Assert.Equal (1f, again.renderer.material.color.a);   // seen again in full
 			play.Do ("wait 0.1");
 			Assert.False (late.gameObject.activeSelf);
 		}
@@ -341,6 +342,14 @@ public class PlayFieldTests
 			Assert.Equal (kind == 2, PlayerControl.isinvincible);   // the shield lasts 10 s
 			play.Do ("wait 0.4");
 			Assert.False (PlayerControl.isinvincible);
+			if (kind == 0) {   // the egg's pooled object again: its shell breaks in full sight
+				var again = play.Scene.GameControl.treasure.Spawn (new Vector3 (0.5f, 0, 0));
+				again.treasure.spriteId = 0;
+				play.Do ("wait 0.7");
+				Assert.Same (t, again);
+				Assert.True (again.eggbreak.renderer.enabled);
+				Assert.Equal (1f, again.eggbreak.renderer.material.color.a);
+			}
 		}
 	}
 
