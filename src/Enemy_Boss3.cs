@@ -106,7 +106,7 @@ public class Enemy_Boss3 : MonoBehaviour
         }
         // Once_B is set at the start of disappear, so the death coroutine starts a single time
         // even though life stays at or below zero on later frames.
-        if ((enable && (B3_life <= 0)) && (!Once_B))
+        if (enable && B3_life <= 0 && !Once_B)
         {
             StartCoroutine("disappear");
         }
@@ -153,19 +153,19 @@ public class Enemy_Boss3 : MonoBehaviour
     {
         Vector3 toPlayer = PlayerControl.player_P - transform.position;
         // Angle to the player in degrees. 57.29578 converts radians to degrees.
-        float x = Mathf.Atan2(toPlayer.y, toPlayer.x) * 57.29578f;
+        float aim = Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg;
         List<float> angles = new List<float>();
         // Offsets 0, 10, 20, 30 and 40 on one side and 10 to 40 on the other make a 9-bullet fan
         // 80 degrees wide, centred on the player.
-        for (int i = 0; i < 0x29; i += 0xa)
-            angles.Add(x + i);
-        for (int j = 10; j < 0x29; j += 0xa)
-            angles.Add(x - j);
+        for (int i = 0; i < 41; i += 10)
+            angles.Add(aim + i);
+        for (int j = 10; j < 41; j += 10)
+            angles.Add(aim - j);
         foreach (float angle in angles)
         {
             // Direction and scale go through static fields on Enemy_Boss1, so they must be set
             // right before each Spawn reads them.
-            Enemy_Boss1.B_B_Direction = new Vector3(Mathf.Cos(angle * 0.017453292f), Mathf.Sin(angle * 0.017453292f), 0.0f);
+            Enemy_Boss1.B_B_Direction = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0.0f);
             Enemy_Boss1.B_B_Scal = new Vector3(2.0f, 2.0f, 1.0f);
             B_bullet.Spawn(transform.localPosition);
         }
@@ -260,7 +260,7 @@ public class Enemy_Boss3 : MonoBehaviour
         iTween.FadeTo(gameObject, 0f, 0.3f);
         yield return new WaitForSeconds(0.5f);
         // Grants one extra life only while the player is less than 3 above the level's base life.
-        if ((Shop.P_life - Shop.Lv_life) < 3)
+        if (Shop.P_life - Shop.Lv_life < 3)
         { Shop.P_life++; }
         GameControl.score += 500;
         GameControl.kills = 0;

@@ -142,7 +142,7 @@ public class Enemy_Ghost : MonoBehaviour
         if (other.gameObject.tag == "P_Bullet")
         {
             other.Recycle();
-            if (E_life > Shop.B_power && (!blood0.IsPlaying("Blood0")))
+            if (E_life > Shop.B_power && !blood0.IsPlaying("Blood0"))
             {
                 EffectMusicController.Instance.Play(E_behit);
                 iTween.ColorFrom(gameObject, new Color32(255, 0, 0, 255), 0.15f);
@@ -157,7 +157,7 @@ public class Enemy_Ghost : MonoBehaviour
         if (other.gameObject.tag == "D_Bullet")
         {
             other.Recycle();
-            if (E_life > 1f && (!blood0.IsPlaying("Blood0")))
+            if (E_life > 1f && !blood0.IsPlaying("Blood0"))
             {
                 EffectMusicController.Instance.Play(E_behit);
                 iTween.ColorFrom(gameObject, new Color32(255, 0, 0, 255), 0.15f);
@@ -171,7 +171,7 @@ public class Enemy_Ghost : MonoBehaviour
         }
         if (other.gameObject.tag == "P_Bomb")
         {
-            if (E_life > 7 && (!blood0.IsPlaying("Blood0")))
+            if (E_life > 7 && !blood0.IsPlaying("Blood0"))
             {
                 EffectMusicController.Instance.Play(E_behit);
                 iTween.ColorFrom(gameObject, new Color32(255, 0, 0, 255), 0.15f);
@@ -217,11 +217,9 @@ public class Enemy_Ghost : MonoBehaviour
         yield return new WaitForSeconds(0.15f);
         // The upper bound is exclusive, so this drops 0 to 4 coins.
         int number = Random.Range(0, 5);
-        int n = 0;
-        while (n < number)
+        for (int n = 0; n < number; n++)
         {
             coin.Spawn(transform.localPosition);
-            n++;
         }
         GameControl.kills++;
         GameControl.score += 20;
