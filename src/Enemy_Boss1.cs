@@ -30,9 +30,9 @@ public class Enemy_Boss1 : MonoBehaviour {
 	public GameObject[] B_Die;
 	bool enable;
 	public Pre_diamonds diamonds;
-	bool Once_A;
-	float Once_a;
-	bool Once_B;
+	bool iscycle;
+	float cycle_start;
+	bool isdying;
 	public AudioClip B_behit;
 	public AudioClip B_die;
 	public AudioClip B_explode;
@@ -60,8 +60,8 @@ public class Enemy_Boss1 : MonoBehaviour {
 		B_Die [2].renderer.enabled = false;
 		B_Die [3].renderer.enabled = false;
 		B_Die [4].renderer.enabled = false;
-		Once_A = false;
-		Once_B = false;
+		iscycle = false;
+		isdying = false;
 		ismove = true;
 		boss1.GetClipByName ("Boss1_walk").fps = 9;
 		// Balanced by the decrement in OnDisable, so PlayerControl.E_amount counts active enemies.
@@ -97,36 +97,36 @@ public class Enemy_Boss1 : MonoBehaviour {
 				blood1.renderer.enabled = false;
 			}
 			if (B1_life <= 0) {
-				// Once_B is set at the start of disappear, so the death sequence is started only
+				// isdying is set at the start of disappear, so the death sequence is started only
 				// once.
-				if (!Once_B)
+				if (!isdying)
 					StartCoroutine ("disappear");
 			} else if (ismove)
 				Enemy_Move ();
 			if (boss1.IsPlaying ("Boss1_walk")) {
-				// Once_a marks when the walk cycle began. fire() clears Once_A, which restarts
+				// cycle_start marks when the walk cycle began. fire() clears iscycle, which restarts
 				// every attack timer below.
-				if (!Once_A) {
-					Once_a = Time.time;
-					Once_A = true;
+				if (!iscycle) {
+					cycle_start = Time.time;
+					iscycle = true;
 				}
 				if (B1_life > B1_life_max / 3f * 2f) {
-					if (Time.time - Once_a >= 3f)
+					if (Time.time - cycle_start >= 3f)
 						B_fire0 (7.5f);
-					if (Time.time - Once_a >= 5.5f)
+					if (Time.time - cycle_start >= 5.5f)
 						B_fire1 (7.5f);
-					if (Time.time - Once_a >= 8f)
+					if (Time.time - cycle_start >= 8f)
 						B_fire2 (7.5f);
 					// StartCoroutine is called on each frame past 12 seconds until fire() stops
-					// the walk clip. A new Once_a is taken only when fire() ends and the walk
+					// the walk clip. A new cycle_start is taken only when fire() ends and the walk
 					// resumes.
-					if (Time.time - Once_a >= 12f)
+					if (Time.time - cycle_start >= 12f)
 						StartCoroutine ("fire");
 				}
 				if (B1_life > B1_life_max / 3f && B1_life <= B1_life_max * 2f / 3f) {
 					// During the first 4 seconds of each cycle the boss moves faster, and the walk
 					// animation speeds up to match.
-					if (Time.time - Once_a <= 4f) {
+					if (Time.time - cycle_start <= 4f) {
 						boss1.GetClipByName ("Boss1_walk").fps = 14;
 						E_speed = 4f;
 					} else {
@@ -134,18 +134,18 @@ public class Enemy_Boss1 : MonoBehaviour {
 						E_speed = 3f;
 					}
 
-					if (Time.time - Once_a >= 3f)
+					if (Time.time - cycle_start >= 3f)
 						B_fire0 (6f);
-					if (Time.time - Once_a >= 5f)
+					if (Time.time - cycle_start >= 5f)
 						B_fire1 (6f);
-					if (Time.time - Once_a >= 7f)
+					if (Time.time - cycle_start >= 7f)
 						B_fire2 (6f);
-					if (Time.time - Once_a >= 10f)
+					if (Time.time - cycle_start >= 10f)
 						StartCoroutine ("fire");
 				}
 				// The lower bound stops the low band from running once the boss is dead.
 				if (B1_life > 0 && B1_life <= B1_life_max / 3f) {
-					if (Time.time - Once_a <= 5f) {
+					if (Time.time - cycle_start <= 5f) {
 						boss1.GetClipByName ("Boss1_walk").fps = 20;
 						E_speed = 5f;
 					} else {
@@ -153,13 +153,13 @@ public class Enemy_Boss1 : MonoBehaviour {
 						E_speed = 3f;
 					}
 
-					if (Time.time - Once_a >= 3f)
+					if (Time.time - cycle_start >= 3f)
 						B_fire0 (4.5f);
-					if (Time.time - Once_a >= 4.5f)
+					if (Time.time - cycle_start >= 4.5f)
 						B_fire1 (4.5f);
-					if (Time.time - Once_a >= 6f)
+					if (Time.time - cycle_start >= 6f)
 						B_fire2 (4.5f);
-					if (Time.time - Once_a >= 10f)
+					if (Time.time - cycle_start >= 10f)
 						StartCoroutine ("fire");
 				}
 			}
@@ -417,11 +417,11 @@ public class Enemy_Boss1 : MonoBehaviour {
 		}
 		yield return new WaitForSeconds (0.5f);
 		ismove = true;
-		Once_A = false;
+		iscycle = false;
 	}
 
 	IEnumerator disappear () {
-		Once_B = true;
+		isdying = true;
 		explode.renderer.material.color = new Color (1f, 1f, 1f, 1f);
 		GameControl.kills++;
 		// amount_kills adds the running kills count, not just 1.

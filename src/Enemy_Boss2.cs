@@ -19,11 +19,11 @@ public class Enemy_Boss2 : MonoBehaviour {
 	bool enable;
 	public Pre_diamonds diamonds;
 	public GameObject[] B_Die;
-	bool Once_A;
-	int Once_a;
-	bool Once_B;
-	float Once_b;
-	bool Once_C;
+	bool isufo;
+	int ufo_num;
+	bool isdying;
+	float fire_start;
+	bool isnext;
 	public B_Bullet B_bullet ;
 	float fire0_CD;
 	float fire1_CD;
@@ -34,9 +34,9 @@ public class Enemy_Boss2 : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		Once_A = false;
-		Once_B = false;
-		Once_C = false;
+		isufo = false;
+		isdying = false;
+		isnext = false;
 		// The pools are created in Start, so they exist only after the first frame this object is
 		// active.
 		ufo.CreatePool ();
@@ -46,9 +46,9 @@ public class Enemy_Boss2 : MonoBehaviour {
 	void OnEnable () {
 		renderer.material.color = new Color (1f, 1f, 1f, 1f);
 		enable = true;
-		Once_A = false;
-		Once_B = false;
-		Once_a = 0;
+		isufo = false;
+		isdying = false;
+		ufo_num = 0;
 		GameEventManager.GameRestart += GameRestart;
 		// Shining restarts itself, so it runs until the object is disabled.
 		StartCoroutine ("Shining");
@@ -74,10 +74,10 @@ public class Enemy_Boss2 : MonoBehaviour {
 	void GameRestart () {
 		transform.localPosition = new Vector3 (21.41134f, 15.88054f, -0.01f);
 		CancelInvoke ("UFO_s_A");
-		Once_A = false;
-		Once_B = false;
-		Once_C = false;
-		Once_a = 0;
+		isufo = false;
+		isdying = false;
+		isnext = false;
+		ufo_num = 0;
 		gameObject.SetActive (false);
 
 	}
@@ -96,47 +96,47 @@ public class Enemy_Boss2 : MonoBehaviour {
 		if (enable) {
 		
 			// The death sequence holds the boss where it fell.
-			if (!Once_B)
+			if (!isdying)
 				Boss2_M ();
 			// Published as a static so other objects can read the boss position.
 			Boss2_P = transform.position;
-			if (B2_life <= 0 && !Once_B)
+			if (B2_life <= 0 && !isdying)
 				StartCoroutine ("disappear");
 			if (B2_life > B2_life_max / 3f * 2f) {
 				E_speed = 3f;
-				if (Time.time - Once_b >= 3f)
+				if (Time.time - fire_start >= 3f)
 					B_fire0 (6f);
-				if (Time.time - Once_b >= 5f)
+				if (Time.time - fire_start >= 5f)
 					B_fire1 (6f);
-				if (Time.time - Once_b>= 7f)
+				if (Time.time - fire_start>= 7f)
 					B_fire2 (6f);
 			}
 			// The comparisons are strict, so health exactly at 130 or 260 falls into no band, and
 			// no bullets fire on that frame.
 			if (B2_life > B2_life_max / 3f && B2_life < B2_life_max * 2f / 3f) {
 				E_speed = 4f;
-				if (Time.time - Once_b >= 3f)
+				if (Time.time - fire_start >= 3f)
 					B_fire0 (4.5f);
-				if (Time.time - Once_b >= 4.5)
+				if (Time.time - fire_start >= 4.5)
 					B_fire1 (4.5f);
-				if (Time.time - Once_b >= 6f)
+				if (Time.time - fire_start >= 6f)
 					B_fire2 (4.5f);
 			}
 			if (B2_life > 0 && B2_life < B2_life_max / 3f) {
-				if (!Once_A)
+				if (!isufo)
 					StartCoroutine ("UFO_A");
 				E_speed = 5f;
-				if (Time.time - Once_b >= 3f)
+				if (Time.time - fire_start >= 3f)
 					B_fire0 (3f);
-				if (Time.time - Once_b >= 4f)
+				if (Time.time - fire_start >= 4f)
 					B_fire1 (3f);
-				if (Time.time - Once_b >= 5f)
+				if (Time.time - fire_start >= 5f)
 					B_fire2 (3f);
 			}
 			// The attack clock resets only while health equals one of these exact values. For
 			// example, with a max of 390, the thresholds are 390, 130 and 260.
 			if (B2_life == B2_life_max || B2_life == B2_life_max / 3f || B2_life == B2_life_max * 2f / 3f)
-				Once_b = Time.time;
+				fire_start = Time.time;
 		}
 	}
 
@@ -277,8 +277,8 @@ public class Enemy_Boss2 : MonoBehaviour {
 	}
 		
 	void Boss2_M () {
-		if (!Once_C) {
-			Once_C = true;
+		if (!isnext) {
+			isnext = true;
 			// Picks a new random waypoint inside a 60 by 40 area each time the last one is
 			// reached.
 			float mx = Random.Range (-30f, 30f);
@@ -293,7 +293,7 @@ public class Enemy_Boss2 : MonoBehaviour {
 		direction = next_P - transform.localPosition;
 		// When the boss is within 1 unit of the waypoint, a new one is picked on the next call.
 		if (direction.magnitude < 1f) {
-			Once_C = false;
+			isnext = false;
 		}
 	}
 	void UFO_s_A () {
@@ -304,12 +304,12 @@ public class Enemy_Boss2 : MonoBehaviour {
 		renderer.material.color = new Color (1f, 1f, 1f, 1f);
 	}
 	IEnumerator UFO_A () {
-		Once_A = true;
-		// Once_a counts the UFOs spawned, one every half second. The chain stops after the eighth.
-		Once_a++;
+		isufo = true;
+		// ufo_num counts the UFOs spawned, one every half second. The chain stops after the eighth.
+		ufo_num++;
 		ufo.Spawn (new Vector3 (transform.localPosition.x, transform.localPosition.y + 5f, 0f));
 		yield return new WaitForSeconds (.5f);
-		if (Once_a < 8) {
+		if (ufo_num < 8) {
 			StartCoroutine ("UFO_A");
 		} else
 			StopCoroutine ("UFO_A");
@@ -334,7 +334,7 @@ public class Enemy_Boss2 : MonoBehaviour {
 	}
 	IEnumerator disappear () {
 		CancelInvoke ("UFO_s_A");
-		Once_B=true;
+		isdying=true;
 		GameControl.kills++;
 		GameControl.amount_kills += GameControl.kills;
 		rigidbody2D.velocity = new Vector3 (0f, 0f, 0f);

@@ -28,7 +28,7 @@ public class Enemy_Boss3 : MonoBehaviour
 
     public B_Bullet B_bullet;
 
-    bool Once_B;
+    bool isdying;
 
     public AudioClip B_behit;
 
@@ -57,7 +57,7 @@ public class Enemy_Boss3 : MonoBehaviour
         B_Die[2].renderer.enabled = false;
         B_Die[3].renderer.enabled = false;
         B_Die[4].renderer.enabled = false;
-        Once_B = false;
+        isdying = false;
         PlayerControl.E_amount++;
 
         // Life is reset here and not in the field initializer, because the static value survives
@@ -104,9 +104,9 @@ public class Enemy_Boss3 : MonoBehaviour
             B_head.renderer.material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
             B_spary.renderer.material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
         }
-        // Once_B is set at the start of disappear, so the death coroutine starts a single time
+        // isdying is set at the start of disappear, so the death coroutine starts a single time
         // even though life stays at or below zero on later frames.
-        if (enable && B3_life <= 0 && !Once_B)
+        if (enable && B3_life <= 0 && !isdying)
         {
             StartCoroutine("disappear");
         }
@@ -227,7 +227,7 @@ public class Enemy_Boss3 : MonoBehaviour
         // Adds the running kill count, which includes this kill, to the total before kills is
         // reset to 0 below.
         GameControl.amount_kills += GameControl.kills;
-        Once_B = true;
+        isdying = true;
         collider2D.enabled=false;
         // Five explosions staggered 0.1 seconds apart, then the big explosion 0.2 seconds after
         // the last.

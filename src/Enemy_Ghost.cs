@@ -25,7 +25,7 @@ public class Enemy_Ghost : MonoBehaviour
 
     tk2dSpriteAnimator E_Ghost;
 
-    bool Once_a;
+    bool isalive;
 
     public AudioClip E_behit;
 
@@ -33,8 +33,8 @@ public class Enemy_Ghost : MonoBehaviour
 
     void OnEnable()
     {
-        // Once_a starts true, and disappear clears it, so the death sequence is entered only once.
-        Once_a = true;
+        // isalive starts true, and disappear clears it, so the death sequence is entered only once.
+        isalive = true;
         enable = true;
         GameEventManager.GameRestart += GameRestart;
         renderer.material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
@@ -85,7 +85,7 @@ public class Enemy_Ghost : MonoBehaviour
         {
             // Stops the fire loop before the death sequence, so no bullets spawn from an invisible
             // body.
-            if (E_life <= 0 && Once_a)
+            if (E_life <= 0 && isalive)
             {
                 StopCoroutine("fire");
                 StartCoroutine("disappear");
@@ -204,7 +204,7 @@ public class Enemy_Ghost : MonoBehaviour
 
     IEnumerator disappear()
     {
-        Once_a = false;
+        isalive = false;
         rigidbody2D.velocity = new Vector3(0, 0, 0);
         gameObject.renderer.enabled = false;
         gameObject.collider2D.enabled = false;

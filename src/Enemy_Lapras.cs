@@ -24,7 +24,7 @@ public class Enemy_Lapras : MonoBehaviour
 
     bool enable;
 
-    bool Once_A;
+    bool isdying;
 
     public AudioClip E_behit;
 
@@ -37,7 +37,7 @@ public class Enemy_Lapras : MonoBehaviour
         renderer.material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
         GameEventManager.GameOver += GameOver;
         // Here the flag's sense is inverted from Enemy_Ghost: false means not dying yet.
-        Once_A = false;
+        isdying = false;
         E_speed = 4f;
         // 5 life, so one bomb (7 damage) kills it without a flash, since the flash needs life
         // above 7.
@@ -77,7 +77,7 @@ public class Enemy_Lapras : MonoBehaviour
     {
         if (enable)
         {
-            if (E_life <= 0 && !Once_A)
+            if (E_life <= 0 && !isdying)
             {
                 StartCoroutine("disappear");
             }
@@ -214,7 +214,7 @@ public class Enemy_Lapras : MonoBehaviour
     {
         // Set before the first yield, so Update does not start this coroutine again on the next
         // frame.
-        Once_A = true;
+        isdying = true;
         // The burst spawns from the current position before the body is hidden.
         fire();
         gameObject.renderer.enabled = false;

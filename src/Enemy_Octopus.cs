@@ -17,7 +17,7 @@ public class Enemy_Octopus : MonoBehaviour
     float E_speed;                                                                                          //自己的速度
     float E_life;                                                                                           //自己的生命值
     bool enable;                                                                                            //判斷遊戲是否還在進行
-    bool Once_a;                                                                                            //運作完一次之後解除
+    bool isalive;                                                                                            //運作完一次之後解除
     public AudioClip E_behit;                                                                               //宣告被打到聲效
     public AudioClip E_die;                                                                                 //宣告敵人死亡聲效
 
@@ -28,7 +28,7 @@ public class Enemy_Octopus : MonoBehaviour
     /// </summary>
     void OnEnable()                                                                                         //開啟時執行
     {
-        Once_a = true;                                                                                      //運作完一次之後解除
+        isalive = true;                                                                                      //運作完一次之後解除
         enable = true;                                                                                      //判斷遊戲是否還在進行
         GameEventManager.GameRestart += GameRestart;                                                        //重新開始遊戲當執行GameRestart()
         renderer.material.color = new Color(1, 1, 1, 1);                                                    //材質恢復原狀
@@ -83,9 +83,9 @@ public class Enemy_Octopus : MonoBehaviour
     {
         if (enable == true)                                                                                 //當遊戲在進行時以下運作
         {
-            // Once_a stops disappear from being started again on later frames. The coroutine
-            // clears Once_a before its first yield, so it runs exactly once per life.
-            if (E_life <= 0 && Once_a == true)                                                              //當敵人死亡時以下運作
+            // isalive stops disappear from being started again on later frames. The coroutine
+            // clears isalive before its first yield, so it runs exactly once per life.
+            if (E_life <= 0 && isalive == true)                                                              //當敵人死亡時以下運作
             {
                 StopCoroutine("fire");                                                                      //啟動停止射擊
                 StartCoroutine("disappear");                                                                //啟動disappear()
@@ -221,7 +221,7 @@ public class Enemy_Octopus : MonoBehaviour
     /// </summary>
     IEnumerator disappear()                                                                                 //消失動詞
     {
-        Once_a = false;                                                                                     //運作完一次之後解除
+        isalive = false;                                                                                     //運作完一次之後解除
         rigidbody2D.velocity = new Vector3(0, 0, 0);                                                        //將力道設為0
         gameObject.renderer.enabled = false;                                                                //圖型渲染器關閉
         gameObject.collider2D.enabled = false;

@@ -17,7 +17,7 @@ public class Enemy_Shark : MonoBehaviour
     int E_style;                                                                                            //亂數產生
     float E_life;                                                                                           //敵人的生命
     bool enable;                                                                                            //是否要進行動作
-    bool Once_a;                                                                                            //運作完一次之後解除
+    bool isalive;                                                                                            //運作完一次之後解除
     public AudioClip E_behit;                                                                               //宣告被打到聲效
     public AudioClip E_die;                                                                                 //宣告敵人死亡聲效
 
@@ -34,7 +34,7 @@ public class Enemy_Shark : MonoBehaviour
     /// </summary>
     void OnEnable()                                                                                         //開啟時執行
     {
-        Once_a = true;                                                                                      //運作完一次之後解除
+        isalive = true;                                                                                      //運作完一次之後解除
         enable = true;                                                                                      //判斷遊戲是否還在進行
         GameEventManager.GameRestart += GameRestart;                                                        //重新開始遊戲當執行GameRestart()
         renderer.material.color = new Color(1, 1, 1, 1);                                                    //將材質還原
@@ -87,9 +87,9 @@ public class Enemy_Shark : MonoBehaviour
             if (gameObject.activeSelf == false)                                                             //物體未開啟
             { GameEventManager.GameRestart -= GameRestart; }                                                //關閉GameRestart()
 
-            // Once_a is cleared synchronously inside disappear, so the coroutine is started only
+            // isalive is cleared synchronously inside disappear, so the coroutine is started only
             // once per life.
-            if (E_life <= 0 && Once_a == true)                                                              //如果生命已經為0
+            if (E_life <= 0 && isalive == true)                                                              //如果生命已經為0
             {
                 StartCoroutine("disappear");                                                                //啟動disappear()
             }
@@ -228,7 +228,7 @@ public class Enemy_Shark : MonoBehaviour
     /// </summary>
     IEnumerator disappear()                                                                                 //消失動詞
     {
-        Once_a = false;                                                                                     //運作完一次之後解除
+        isalive = false;                                                                                     //運作完一次之後解除
         gameObject.renderer.enabled = false;                                                                //圖形渲染器關閉
         gameObject.collider2D.enabled = false;
         rigidbody2D.velocity = new Vector3(0, 0, 0);                                                        //將速度歸0

@@ -14,7 +14,7 @@ public class Enemy_Tortoise : MonoBehaviour
     float E_speed;                                                                                          //自己的速度
     float E_life;                                                                                           //自己生命值
     bool enable;                                                                                            //判斷遊戲是否繼續
-    bool Once_a;                                                                                            //運作完一次之後解除
+    bool isalive;                                                                                            //運作完一次之後解除
     public AudioClip E_behit;                                                                               //宣告被打到聲效
     public AudioClip E_die;                                                                                 //宣告敵人死亡聲效
 
@@ -24,7 +24,7 @@ public class Enemy_Tortoise : MonoBehaviour
     /// </summary>
     void OnEnable()                                                                                         //開啟時執行
     {
-        Once_a = true;                                                                                      //運作完一次之後解除
+        isalive = true;                                                                                      //運作完一次之後解除
         enable = true;                                                                                      //判斷遊戲是否繼續
         GameEventManager.GameRestart += GameRestart;                                                        //重新開始遊戲當執行GameRestart()
         renderer.material.color = new Color(1, 1, 1, 1);                                                    //將材質設置為原始
@@ -67,8 +67,8 @@ public class Enemy_Tortoise : MonoBehaviour
     {
         if (enable == true)                                                                                 //當遊戲繼續時以下運作
         {
-            // disappear clears Once_a before its first yield, which keeps it to a single run.
-            if (E_life <= 0 && Once_a == true)                                                              //當敵人死亡時以下運作
+            // disappear clears isalive before its first yield, which keeps it to a single run.
+            if (E_life <= 0 && isalive == true)                                                              //當敵人死亡時以下運作
             {
                 StopCoroutine("fire");                                                                      //停止射擊
                 StartCoroutine("disappear");                                                                //啟動disappear()
@@ -191,7 +191,7 @@ public class Enemy_Tortoise : MonoBehaviour
     /// </summary>
     IEnumerator disappear()                                                                                 //消失動詞
     {
-        Once_a = false;                                                                                     //運作完一次之後解除
+        isalive = false;                                                                                     //運作完一次之後解除
         rigidbody2D.velocity = new Vector3(0, 0, 0);                                                        //將力道設為0
         gameObject.renderer.enabled = false;                                                                //靜態視覺元件關閉
         gameObject.collider2D.enabled = false;
