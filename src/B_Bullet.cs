@@ -13,7 +13,7 @@ public class B_Bullet : MonoBehaviour {
 		direction = Enemy_Boss1.B_B_Direction;
 		float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 		transform.localEulerAngles = new Vector3(0,0, angle);
-		transform.localScale = Enemy_Boss1.B_B_Scal;
+		transform.localScale = Enemy_Boss1.B_B_Scale;
 	}
 	void OnDisable()
 	{

@@ -24,7 +24,7 @@ public class Enemy_Boss1 : MonoBehaviour {
 	/// <summary>
 	/// Shared with Enemy_Boss2, which writes the same two statics just before each Spawn.
 	/// </summary>
-	public static Vector3 B_B_Scal;
+	public static Vector3 B_B_Scale;
 	public static Vector3 B_B_Direction;
 	bool ismove;
 	public GameObject[] B_Die;
@@ -290,7 +290,7 @@ public class Enemy_Boss1 : MonoBehaviour {
 
 				// Each Spawn reads the static direction and scale when it runs, so these must be
 				// set before each call.
-				B_B_Scal = new Vector3 (3f, 3f, 1f);
+				B_B_Scale = new Vector3 (3f, 3f, 1f);
 				B_bullet.Spawn (transform.localPosition);
 			}
 		}
@@ -320,7 +320,7 @@ public class Enemy_Boss1 : MonoBehaviour {
 					break;
 				}
 
-				B_B_Scal = new Vector3 (3f, 3f, 1f);
+				B_B_Scale = new Vector3 (3f, 3f, 1f);
 				B_bullet.Spawn (transform.localPosition);
 			}
 		}
@@ -350,7 +350,7 @@ public class Enemy_Boss1 : MonoBehaviour {
 					break;
 				}
 
-				B_B_Scal = new Vector3 (3f, 3f, 1f);
+				B_B_Scale = new Vector3 (3f, 3f, 1f);
 				B_bullet.Spawn (transform.localPosition);
 			}
 		}
@@ -370,17 +370,17 @@ public class Enemy_Boss1 : MonoBehaviour {
 			for (int i = 0; i < 20; i++) {
 				// j tracks the list count after each removal, so the index always stays in range.
 				// For example, the last pass picks from 0 to 16.
-				int Index = Random.Range (0, j);				
+				int index = Random.Range (0, j);				
 				j--;
-				shoot_num.RemoveAt (Index);				
+				shoot_num.RemoveAt (index);				
 			}
 		}
 
-		foreach (int valu in shoot_num) {
-			// valu runs from 1 to 36. Multiplying by PI/18 gives a step of 10 degrees, and these
+		foreach (int n in shoot_num) {
+			// n runs from 1 to 36. Multiplying by PI/18 gives a step of 10 degrees, and these
 			// vectors have unit length.
-			B_B_Direction = new Vector3 (Mathf.Cos (valu * Mathf.PI / 18), Mathf.Sin (valu * Mathf.PI / 18), 0f);
-			B_B_Scal = new Vector3 (1.5f, 1.5f, 1f);
+			B_B_Direction = new Vector3 (Mathf.Cos (n * Mathf.PI / 18), Mathf.Sin (n * Mathf.PI / 18), 0f);
+			B_B_Scale = new Vector3 (1.5f, 1.5f, 1f);
 			B_bullet.Spawn (transform.localPosition);
 		}
 	}

@@ -181,7 +181,7 @@ public class Enemy_Boss2 : MonoBehaviour {
 					break;
 				}
 	
-				Enemy_Boss1.B_B_Scal = new Vector3 (3f, 3f, 1f);
+				Enemy_Boss1.B_B_Scale = new Vector3 (3f, 3f, 1f);
 				B_bullet.Spawn (transform.localPosition);
 			}
 		}
@@ -211,7 +211,7 @@ public class Enemy_Boss2 : MonoBehaviour {
 					break;
 				}
 
-				Enemy_Boss1.B_B_Scal = new Vector3 (3f, 3f, 1f);
+				Enemy_Boss1.B_B_Scale = new Vector3 (3f, 3f, 1f);
 				B_bullet.Spawn (transform.localPosition);
 			}
 		}
@@ -241,7 +241,7 @@ public class Enemy_Boss2 : MonoBehaviour {
 					break;
 				}
 
-				Enemy_Boss1.B_B_Scal = new Vector3 (3f, 3f, 1f);
+				Enemy_Boss1.B_B_Scale = new Vector3 (3f, 3f, 1f);
 				B_bullet.Spawn (transform.localPosition);
 			}
 		}
@@ -281,9 +281,9 @@ public class Enemy_Boss2 : MonoBehaviour {
 			isnext = true;
 			// Picks a new random waypoint inside a 60 by 40 area each time the last one is
 			// reached.
-			float mx = Random.Range (-30f, 30f);
-			float ny = Random.Range (-20f, 20f);
-			next_P = new Vector3 (mx, ny, -0.01f);
+			float x = Random.Range (-30f, 30f);
+			float y = Random.Range (-20f, 20f);
+			next_P = new Vector3 (x, y, -0.01f);
 			direction = next_P - transform.localPosition;
 		}
 		if (Button.Skill_Time) {

@@ -166,7 +166,7 @@ public class Enemy_Boss3 : MonoBehaviour
             // Direction and scale go through static fields on Enemy_Boss1, so they must be set
             // right before each Spawn reads them.
             Enemy_Boss1.B_B_Direction = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0.0f);
-            Enemy_Boss1.B_B_Scal = new Vector3(2.0f, 2.0f, 1.0f);
+            Enemy_Boss1.B_B_Scale = new Vector3(2.0f, 2.0f, 1.0f);
             B_bullet.Spawn(transform.localPosition);
         }
     }

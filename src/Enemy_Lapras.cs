@@ -205,7 +205,7 @@ public class Enemy_Lapras : MonoBehaviour
                     Enemy_Boss1.B_B_Direction = new Vector3(-3f, 4f, 0f);
                     break;
             }
-            Enemy_Boss1.B_B_Scal = new Vector3(3.0f, 3.0f, 1.0f);
+            Enemy_Boss1.B_B_Scale = new Vector3(3.0f, 3.0f, 1.0f);
             bullet.Spawn(transform.localPosition);
         }
     }

@@ -43,19 +43,19 @@ public class NewShop : MonoBehaviour {
 		EffectMusicController.Instance.Play(Bt_click);
 		// The active tab is pulled forward to z -1 and the inactive one sits at z -0.01, so depth
 		// alone decides which tab art draws on top.
-		NS_levelup.transform.localPosition = new Vector3(0f,-80/1000f,-1f);
+		NS_levelup.transform.localPosition = new Vector3(0f,-0.08f,-1f);
 		NS_goods.SetActive(true);
 		
-		NS_exchange.transform.localPosition = new Vector3(0f,-80/1000f,-10/1000f);
+		NS_exchange.transform.localPosition = new Vector3(0f,-0.08f,-0.01f);
 		NS_goods4.SetActive(false);
 	}
 	
 	void NS_exchangeOnClick(){
 		EffectMusicController.Instance.Play(Bt_click);
-		NS_levelup.transform.localPosition = new Vector3(0f,-80/1000f,-10/1000f);
+		NS_levelup.transform.localPosition = new Vector3(0f,-0.08f,-0.01f);
 		NS_goods.SetActive(false);
 		
-		NS_exchange.transform.localPosition = new Vector3(0f,-80/1000f,-1f);
+		NS_exchange.transform.localPosition = new Vector3(0f,-0.08f,-1f);
 		NS_goods4.SetActive(true);
 	}
 	

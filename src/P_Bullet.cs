@@ -21,8 +21,8 @@ public class P_Bullet : MonoBehaviour
 		// art to face the way it flies.
 		findclosest_E();
 		
-		var h = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
-		transform.localEulerAngles = new Vector3(0, 0, h+180);
+		var angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+		transform.localEulerAngles = new Vector3(0, 0, angle+180);
 		
 		if(isD==false){
 			transform.localScale = Shop.B_scale;

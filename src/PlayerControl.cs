@@ -144,7 +144,7 @@ public class PlayerControl : MonoBehaviour
 		// The revive price is 2^fuhuoN, so a new game starts with a price of 2.
 		fuhuoN = 1;
 		
-		target.transform.position = new Vector3(0,0,5/100f);
+		target.transform.position = new Vector3(0,0,0.05f);
 		
 		if(P_ducks.Count>0){
 			P_ducks.Clear();
@@ -250,19 +250,19 @@ public class PlayerControl : MonoBehaviour
 	}
 	
 	
-	void duckcontrol1()
+	void mousecontrol()
 	{
 	
 		if(Input.GetMouseButtonDown(0)){
 	
 			screenP = Input.mousePosition;
-			DirectionCtr_target.transform.localPosition = new Vector3(0,0,-1/1000f);
+			DirectionCtr_target.transform.localPosition = new Vector3(0,0,-0.001f);
 		}
 		
 		if(Input.GetMouseButton(0)&& screenP.x!=0){
 			DirectionCtr.SetActive(true);
 			startP = Camera.main.ScreenToWorldPoint(screenP);
-			startP.z = -5/100f;
+			startP.z = -0.05f;
 			DirectionCtr.transform.position = startP;
 			
 			Vector3 targetP = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -273,17 +273,17 @@ public class PlayerControl : MonoBehaviour
 			direction.z = 0;
 			
 			if(l2<2){
-				targetP.z = -51/1000f;
+				targetP.z = -0.051f;
 				DirectionCtr_target.transform.position = targetP;
 			}else{
 				distance = startP + direction*(2/direction.magnitude);
-				distance.z = -51/1000f;
+				distance.z = -0.051f;
 				DirectionCtr_target.transform.position = distance;
 			}			
 					
 			target.gameObject.SetActive(true);
 			Vector3 targetP2 = player_P+direction;
-			targetP2.z = 6/100f;
+			targetP2.z = 0.06f;
 			target.transform.position = targetP2;
 									
 			if(direction.x<0){
@@ -320,12 +320,12 @@ public class PlayerControl : MonoBehaviour
 		// Touches closer than 0.2 units to the screen edge are ignored, measured in world units
 		// from the centre. screen_LL is taken as the lower-left corner, so its negated x and y are
 		// half-extents.
-		if(Input.touchCount >= 1 && Mathf.Abs(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position).x - CameraControl.screencenter.x)<-CameraControl.screen_LL.x - 2f/10
-			&& Mathf.Abs(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position).y - CameraControl.screencenter.y)<-CameraControl.screen_LL.y - 2f/10){
+		if(Input.touchCount >= 1 && Mathf.Abs(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position).x - CameraControl.screencenter.x)<-CameraControl.screen_LL.x - 0.2f
+			&& Mathf.Abs(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position).y - CameraControl.screencenter.y)<-CameraControl.screen_LL.y - 0.2f){
 			
 			if(Input.GetTouch(0).phase == TouchPhase.Began){
 				screenP = Input.mousePosition;
-				DirectionCtr_target.transform.localPosition = new Vector3(0,0,-1/1000f);
+				DirectionCtr_target.transform.localPosition = new Vector3(0,0,-0.001f);
 			}
 			
 		// screenP.x of 0 marks that no in-area touch has begun, so a drag must start inside the
@@ -335,7 +335,7 @@ public class PlayerControl : MonoBehaviour
 			if(Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(0).phase == TouchPhase.Stationary){
 				DirectionCtr.SetActive(true);
 				startP = Camera.main.ScreenToWorldPoint(screenP);
-				startP.z = -5/100f;
+				startP.z = -0.05f;
 				DirectionCtr.transform.position = startP;
 				
 				Vector3 targetP = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
@@ -348,17 +348,17 @@ public class PlayerControl : MonoBehaviour
 				// The on-screen stick knob is clamped to a radius of 2; a drag of (3,4) draws the
 				// knob at (1.2,1.6) from the start point.
 				if(l2<2){
-					targetP.z = -51/1000f;
+					targetP.z = -0.051f;
 					DirectionCtr_target.transform.position = targetP;
 				}else{
 					distance = startP + direction*(2/direction.magnitude);
-					distance.z = -51/1000f;
+					distance.z = -0.051f;
 					DirectionCtr_target.transform.position = distance;
 				}
 						
 				target.gameObject.SetActive(true);
 				Vector3 targetP2 = player_P+direction;
-				targetP2.z = 6/100f;
+				targetP2.z = 0.06f;
 				target.transform.position = targetP2;
 										
 				if(direction.x<0){

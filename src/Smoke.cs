@@ -7,7 +7,7 @@ public class Smoke : MonoBehaviour {
 	void OnEnable ()
 	{
 		GameEventManager.GameRestart += GameRestart;
-		StartCoroutine ("a");
+		StartCoroutine ("FadeOut");
 
     }
 	
@@ -25,7 +25,7 @@ public class Smoke : MonoBehaviour {
 	/// <summary>
 	/// Fades out over 0.3 s, then goes back to the pool.
 	/// </summary>
-	IEnumerator a()
+	IEnumerator FadeOut()
 	{
 		iTween.FadeTo (gameObject, 0, 0.3f);
 		yield return new WaitForSeconds (0.3f);

@@ -132,7 +132,7 @@ public class Treasure : MonoBehaviour
 		// Ducklings spawn 0.6 s into the egg animation and the shell fades for 0.5 s before
 		// recycling.
 		yield return new WaitForSeconds (0.6f);
-		GameObject T_Duck=Instantiate (P_Ducks, transform.localPosition, Quaternion.identity)as GameObject;
+		Instantiate (P_Ducks, transform.localPosition, Quaternion.identity);
 		yield return new WaitForSeconds (0.12f);
 		iTween.FadeTo (eggbreak.gameObject, 0, 0.5f);
 		yield return new WaitForSeconds (0.5f);
