@@ -6,59 +6,59 @@ using UnityEngine;
 /// </summary>
 public class Shop : MonoBehaviour
 {
-	public GameObject  wonder;                                     //v
+	public GameObject  wonder;
 
-	public static   int Lv_speed;                             //T
-	public static   int P_speedPay;                             //T
-	public tk2dTextMesh  P_speedT;                           //N
-	public static  bool P_speedBuy;		//can buy or not   //T
-	public static float P_speed = 0;		//player move speed//Y
+	public static   int Lv_speed;
+	public static   int P_speedPay;
+	public tk2dTextMesh  P_speedT;
+	public static  bool P_speedBuy;		//can buy or not
+	public static float P_speed = 0;		//player move speed
 
     //攻击速度
-	public static float P_fireCD;        //Y
-	public static int LV_fireCD;        //T
-	public static int P_fireCDPay;        //T
-	public tk2dTextMesh  P_fireCDT;        //T
-	public static bool P_fireCDBuy;        //T
+	public static float P_fireCD;
+	public static int LV_fireCD;
+	public static int P_fireCDPay;
+	public tk2dTextMesh  P_fireCDT;
+	public static bool P_fireCDBuy;
 
     //生命值
-	public static int P_life;		//player's life //Y
-	public static int Lv_life;        //T
-	public static int P_lifePay;        //Y
+	public static int P_life;		//player's life
+	public static int Lv_life;
+	public static int P_lifePay;
 	public tk2dTextMesh  P_lifeT;
-	public static bool P_lifeBuy;        //T
+	public static bool P_lifeBuy;
 
 	//攻击力
-	public static float B_power; 	//Amplify多大倍数   //Y
-	public static int Lv_power;        //T
-	public static int B_powerPay;        //T
-	public tk2dTextMesh  B_powerT;        //T
-	public static bool B_powerBuy;		//N
+	public static float B_power; 	//Amplify多大倍数
+	public static int Lv_power;
+	public static int B_powerPay;
+	public tk2dTextMesh  B_powerT;
+	public static bool B_powerBuy;
 
     //子弹速度
-	public static  float B_speed; 	//Amplify多大倍数   Y
-	public static Vector3 B_scale;  //与B_power相联系，子弹大小         Y
+	public static  float B_speed; 	//Amplify多大倍数
+	public static Vector3 B_scale;  //与B_power相联系，子弹大小
 
     //幸运值
-	public static int G_rate;			//金币掉率 //Y
-	public static int Lv_rate;        //T
-	public static int G_ratePay;        //Y
-	public tk2dTextMesh  G_rateT;        //T
+	public static int G_rate;			//金币掉率
+	public static int Lv_rate;
+	public static int G_ratePay;
+	public tk2dTextMesh  G_rateT;
 	public static bool G_rateBuy;
 
     //引力值
-	public static  float G_range; 		//吸金币范围 Y         
-	public static int Lv_range;        //T
-	public static int G_rangePay;        //T
-	public tk2dTextMesh  G_rangeT;        //T
+	public static  float G_range; 		//吸金币范围
+	public static int Lv_range;
+	public static int G_rangePay;
+	public tk2dTextMesh  G_rangeT;
 	public static bool G_rangeBuy;
 
     //暂停值
-	public static float timestop;//暂停T        //Y
-	public static int Lv_timestop;        //T
-	public static int timestopPay;        //Y
-	public tk2dTextMesh  timestopT;        //T
-	public static bool timestopBuy;		//N
+	public static float timestop;//暂停T
+	public static int Lv_timestop;
+	public static int timestopPay;
+	public tk2dTextMesh  timestopT;
+	public static bool timestopBuy;
 
 	/// <summary>
 	/// Base stats here must match the level-0 rows in Update and the values GameRestart restores,
@@ -68,14 +68,14 @@ public class Shop : MonoBehaviour
 	{        
 		wonder.renderer .enabled =false;
 
-		P_fireCD=0.4f;		//player attack cd //R
-		P_speed=7;            //player move speed //R
-		P_life=3;		//player's life		//R
-		B_power= 1f;//子弹威力//R	
-		B_speed= 25f; 		//子弹速度  R
-		B_scale= new Vector3(0.8f,0.8f,1); // R
-		G_rate= 0;			//金币掉率 //R
-		G_range= 3f; 		//吸金币范围 //R
+		P_fireCD=0.4f;		//player attack cd
+		P_speed=7;            //player move speed
+		P_life=3;		//player's life
+		B_power= 1f;//子弹威力
+		B_speed= 25f; 		//子弹速度
+		B_scale= new Vector3(0.8f,0.8f,1);
+		G_rate= 0;			//金币掉率
+		G_range= 3f; 		//吸金币范围
 	}
 
 	/// <summary>
