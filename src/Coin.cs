@@ -34,7 +34,7 @@ public class Coin : MonoBehaviour {
 	void Update()
 	{
 
-		Achieve ();
+		Attract ();
 		// After 10 seconds this runs on every frame until the recycle happens, so the fade and
 		// Invoke are requested repeatedly.
 		if (Time.time > appeartime + 10) {
@@ -87,7 +87,7 @@ public class Coin : MonoBehaviour {
 		rigidbody2D.AddForce (new Vector2 (dis.x, dis.y));
 		Invoke ("stop", 0.5f);
 	}
-	void Achieve()
+	void Attract()
 	{
 		Vector3 dis = PlayerControl.player_P - transform.localPosition;
 		float magni = dis.magnitude;
